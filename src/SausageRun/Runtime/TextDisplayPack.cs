@@ -1,0 +1,107 @@
+namespace SausageRun.Runtime
+{
+    #region
+
+    using System.Linq;
+    using Data;
+    using SausageRun;
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    #endregion
+
+    [System.Serializable]
+    public class SpriteDisplay
+    {
+        public Image Container;
+        public Sprite English;
+        public Sprite Japanese;
+        public Sprite Korean;
+
+        /// <summary>
+        /// Container must be set; an unlisted language throws from SelectSprite.
+        /// </summary>
+        public void Update(LanguageType language)
+        {
+            Container.sprite = SelectSprite(language);
+        }
+
+        private Sprite SelectSprite(LanguageType language)
+        {
+            switch (language)
+            {
+                case LanguageType.English:
+                    return English;
+
+                case LanguageType.Japanese:
+                    return Japanese;
+
+                case LanguageType.Korean:
+                    return Korean;
+            }
+
+            // Reached only for a language with no case above, so a newly added LanguageType fails
+            // loudly here.
+            throw new System.NotImplementedException("unknown language sprite requested");
+        }
+    }
+
+    /// <summary>
+    /// One per language variant; TextDisplayPack writes to the first one it finds.
+    /// </summary>
+    public class TextDisplay : MonoBehaviour
+    {
+        public LanguageType Language;
+        public Text Text;
+    }
+
+    public class TextDisplayPack : MonoBehaviour
+    {
+        public void Set(string text)
+        {
+            var display = GetCurrent();
+
+            display.text = text;
+        }
+
+        public Text GetCurrent()
+        {
+            // Takes the first active TextDisplay child regardless of its Language field; with
+            // none, displays is null and reading Text throws.
+            var displays = GetComponentInChildren<TextDisplay>();
+            return displays.Text;
+        }
+    }
+
+    public static class TextDisplayPackExtensions
+    {
+        public static void SetText(this TextDisplayPack display, string text)
+        {
+            // A null pack is ignored here, unlike SetColor, which dereferences it.
+            if (display != null)
+            {
+                display.Set(text);
+            }
+        }
+
+        public static void Set(this TextDisplayPack display, GameText text)
+        {
+            if (display != null)
+            {
+                display.Set(text.GetCurrent());
+            }
+        }
+
+        public static void SetColor(this TextDisplayPack display, Color value)
+        {
+            // Includes inactive children so every language variant is recoloured, not just the
+            // visible one.
+            var components = display.GetComponentsInChildren<TextDisplay>(true);
+            var displays = components.ToList();
+            foreach (var component in displays)
+            {
+                component.Text.color = value;
+            }
+        }
+    }
+}
