@@ -1,0 +1,102 @@
+// Stand-in for UnityEngine (engine core): EngineHost — the frame loop that the host and the tests drive.
+using System;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        private static float fixedAccumulator;
+
+        public static event Action FixedStepped;
+        public static event Action Updated;
+        public static event Action LateUpdated;
+        public static event Action Resetting;
+
+        // One frame in Unity's order: fixed steps, Update, coroutines, LateUpdate, end of frame.
+        public static void Frame(float deltaTime = 1f / 60f)
+        {
+            Time.unscaledDeltaTime = deltaTime;
+            Time.frameDelta = deltaTime * Time.timeScale;
+            Time.time += Time.frameDelta;
+            Time.unscaledTime += deltaTime;
+            Time.realtimeSinceStartup += deltaTime;
+            Time.frameCount++;
+            Input.BeginFrame();
+
+            World.RunStarts();
+            fixedAccumulator += Time.frameDelta;
+            while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            {
+                fixedAccumulator -= Time.fixedDeltaTime;
+                Time.fixedStepDelta = Time.fixedDeltaTime;
+                try
+                {
+                    World.Broadcast("FixedUpdate");
+                    Raise(FixedStepped);
+                    Coroutines.Resume(Coroutine.Wait.FixedUpdate);
+                }
+                finally
+                {
+                    Time.fixedStepDelta = -1f;
+                }
+            }
+
+            World.RunStarts();
+            World.Broadcast("Update");
+            Raise(Updated);
+            Coroutines.Resume(Coroutine.Wait.None);
+
+            World.RunStarts();
+            World.Broadcast("LateUpdate");
+            Raise(LateUpdated);
+            Coroutines.Resume(Coroutine.Wait.EndOfFrame);
+
+            World.ProcessDestroys();
+            Invokes.Run();
+            SceneManagement.SceneManager.ProcessLoad();
+        }
+
+        // Frames of 1/60 s until that much game time has passed (real time while the game is paused).
+        public static void RunSeconds(float seconds)
+        {
+            float elapsed = 0f;
+            while (elapsed < seconds - 1e-4f)
+            {
+                Frame();
+                elapsed += Time.timeScale > 0f ? Time.frameDelta : Time.unscaledDeltaTime;
+            }
+        }
+
+        // Destroys everything (no messages), clears the engine's static state and raises Resetting.
+        public static void Reset()
+        {
+            World.Clear();
+            Coroutines.Reset();
+            Invokes.Reset();
+            Time.Reset();
+            Input.Reset();
+            PlayerPrefs.Forget();
+            Resources.Reset();
+            SceneManagement.SceneManager.Reset();
+            fixedAccumulator = 0f;
+            Raise(Resetting);
+        }
+
+        // OnApplicationPause and OnApplicationFocus to every behaviour of an active object.
+        public static void SetApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour b in World.Behaviours())
+                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
+                    Messages.Send(b, "OnApplicationPause", paused);
+            foreach (MonoBehaviour b in World.Behaviours())
+                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
+                    Messages.Send(b, "OnApplicationFocus", !paused);
+        }
+
+        private static void Raise(Action a)
+        {
+            if (a != null)
+                a();
+        }
+    }
+}
