@@ -23,9 +23,9 @@ namespace Host
         public static void Register()
         {
             SceneManager.RegisterScene(0, "Splash", BuildSplash);
-            SceneManager.RegisterScene(1, "Game", () =>
+            SceneManager.RegisterScene(1, "Gameplay", () =>
             {
-                Console.WriteLine("Loading scene 1 (Game)");
+                Console.WriteLine("Loading scene 1 (Gameplay)");
                 BuildParts(1);
             });
         }

@@ -4,15 +4,21 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace Host
 {
     // A typed script, one command a line:
+    //   start                         start the app: load scene 0 (the splash)
     //   tap Component.method [args]   call a handler of an active component (what a button calls), then a frame
+    //   click Type [index|name]       click an active object that takes pointer clicks (LevelButton, frames), then a frame
     //   hold | release                press or lift a finger at the screen's centre, then a frame
     //   wait N                        run N seconds of game time
-    //   print                         the state: scene, PlayerPrefs, and what later parts add (AddPrinter)
+    //   back                          press the Back key (Escape), then two frames
+    //   background | foreground       send the app to the background or bring it back, then a frame
+    //   net on|off|wifi|cellular      set the network reachability, then a frame
+    //   print [prefs]                 the state: scene and what parts add (AddPrinter); with prefs the PlayerPrefs too
     //   # comment, blank lines        ignored
     public static partial class Script
     {
@@ -27,9 +33,11 @@ namespace Host
             return true;
         }
 
-        // Registers the scenes, loads scene 0 and runs its first frames (Awake, Start).
+        // Registers the scenes, loads scene 0 and runs its first frames (Awake, Start); once only.
         public static void Start()
         {
+            if (SceneManager.GetActiveScene().name != null)
+                return;
             Scenes.Register();
             SceneManager.LoadScene(0);
             EngineHost.Frame();
@@ -49,32 +57,67 @@ namespace Host
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
                     continue;
-                string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                switch (words[0])
+                output.WriteLine("> " + line);
+                // As in the engine, a fault is logged and the game goes on.
+                try
                 {
-                    case "tap":
-                        Tap(words, output);
-                        EngineHost.Frame();
-                        break;
-                    case "hold":
-                    case "release":
-                        Input.SetTouch(words[0] == "hold", new Vector2(Screen.width / 2f, Screen.height / 2f));
-                        EngineHost.Frame();
-                        break;
-                    case "wait":
-                        float seconds;
-                        if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
-                            EngineHost.RunSeconds(seconds);
-                        else
-                            output.WriteLine("wait needs seconds: " + line);
-                        break;
-                    case "print":
-                        Print(output);
-                        break;
-                    default:
-                        output.WriteLine("unknown command: " + line);
-                        break;
+                    Command(line, output);
                 }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        private static void Command(string line, TextWriter output)
+        {
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "start":
+                    Start();
+                    break;
+                case "tap":
+                    Tap(words, output);
+                    EngineHost.Frame();
+                    break;
+                case "click":
+                    Click(words, output);
+                    EngineHost.Frame();
+                    break;
+                case "hold":
+                case "release":
+                    Input.SetTouch(words[0] == "hold", new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    EngineHost.Frame();
+                    break;
+                case "wait":
+                    float seconds;
+                    if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                        EngineHost.RunSeconds(seconds);
+                    else
+                        output.WriteLine("wait needs seconds: " + line);
+                    break;
+                case "back":
+                    Input.PressKey(KeyCode.Escape);
+                    EngineHost.Frame();
+                    EngineHost.Frame();
+                    break;
+                case "background":
+                case "foreground":
+                    EngineHost.SetApplicationPause(words[0] == "background");
+                    EngineHost.Frame();
+                    break;
+                case "net":
+                    Net(words, output);
+                    EngineHost.Frame();
+                    break;
+                case "print":
+                    Print(words, output);
+                    break;
+                default:
+                    output.WriteLine("unknown command: " + line);
+                    break;
             }
         }
 
@@ -117,6 +160,58 @@ namespace Host
             output.WriteLine("no active " + typeName);
         }
 
+        // The n-th active object of the type (0 first), or the one whose name is the word or ends with it.
+        private static void Click(string[] words, TextWriter output)
+        {
+            if (words.Length < 2)
+            {
+                output.WriteLine("click needs a Type");
+                return;
+            }
+            int index = 0;
+            bool byIndex = words.Length < 3 || int.TryParse(words[2], out index);
+            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Component)))
+            {
+                Type type = o.GetType();
+                IPointerClickHandler handler = o as IPointerClickHandler;
+                if (handler == null || (type.Name != words[1] && type.FullName != words[1]))
+                    continue;
+                string name = ((Component)o).gameObject.name;
+                if (byIndex ? index-- != 0 : !name.EndsWith(words[2], StringComparison.Ordinal))
+                    continue;
+                try
+                {
+                    handler.OnPointerClick(new PointerEventData());
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                return;
+            }
+            output.WriteLine("no active " + string.Join(" ", words, 1, words.Length - 1));
+        }
+
+        private static void Net(string[] words, TextWriter output)
+        {
+            switch (words.Length > 1 ? words[1] : "")
+            {
+                case "off":
+                    Application.internetReachability = NetworkReachability.NotReachable;
+                    break;
+                case "on":
+                case "wifi":
+                    Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                    break;
+                case "cellular":
+                    Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+                    break;
+                default:
+                    output.WriteLine("net needs on, off, wifi or cellular");
+                    break;
+            }
+        }
+
         private static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             for (Type t = type; t != null; t = t.BaseType)
@@ -133,19 +228,21 @@ namespace Host
             return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
         }
 
-        private static void Print(TextWriter output)
+        private static void Print(string[] words, TextWriter output)
         {
             Scene scene = SceneManager.GetActiveScene();
             output.WriteLine("scene: " + scene.buildIndex + " " + scene.name);
+            if (printers != null)
+                foreach (Action<TextWriter> printer in printers)
+                    printer(output);
+            if (words.Length < 2 || words[1] != "prefs")
+                return;
             List<string> prefs = new List<string>();
             foreach (KeyValuePair<string, object> p in PlayerPrefs.All())
                 prefs.Add("pref " + p.Key + " = " + System.Convert.ToString(p.Value, CultureInfo.InvariantCulture));
             prefs.Sort(StringComparer.Ordinal);
             foreach (string p in prefs)
                 output.WriteLine(p);
-            if (printers != null)
-                foreach (Action<TextWriter> printer in printers)
-                    printer(output);
         }
     }
 }

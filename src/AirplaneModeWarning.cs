@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using SausageRun.Data;
 using SausageRun.Utilities;
-using Stores;
 
 /// <summary>
 /// No-connection popup; registers for the back button only while enabled so it never receives

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using SausageRun;
-using SausageRun.Audio;
-using SausageRun.Shop;
 
 /// <summary>
 /// Holds one sausage size's body: its bones, physics parts, outfit pieces and effect animators.
@@ -280,7 +278,7 @@ public class BodyType
         string resource = parts.ToList().LastOrDefault();
 
         // get whether or not we're loading from a bundle
-        bool isFromBundle = Settings.GameSettings.Instance.useResourceBundles;
+        bool isFromBundle = SausageRun.Settings.GameSettings.Instance.useResourceBundles;
 
         // load from bundle
         if (isFromBundle) resourcePath = resource;

@@ -1,9 +1,11 @@
 using System;
+using Assets.Project.Scripts.Utils;
 using JetBrains.Annotations;
 using SausageRun;
 using SausageRun.Components.Popups;
 using SausageRun.Data;
 using SausageRun.Runtime;
+using SausageRun.Utilities;
 using SausuageRun.Data;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -9,5 +9,7 @@ public enum ItemType
     Bun,
     Fridge,
     Enlarge,
-    Shrink
+    Shrink,
+    Milk,
+    Invalid
 }

@@ -2,6 +2,7 @@ using SausageRun;
 using SausageRun.Data;
 using UnityEngine;
 using System;
+using LanguageType = HyperCasual.Locale.LanguageType;
 
 /// <summary>
 /// Describes one local notification; scheduling state lives in PlayerPrefs under the three key

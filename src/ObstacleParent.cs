@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 using SausageRun;
 using DarkTonic.CoreGameKit;
 using FMODUnity;

@@ -28,13 +28,13 @@ public class TrailOverCoins : BaseWindow {
     public void open(SkinType type) {
 	    this.type = type;
 	    switch (Player.Instance.playerType) {
-		    case PlayerType.Smoked:
+		    case SausageType.Smoked:
 			    skinIcon.sprite = smokedSpriteList[(int) this.type];
 			    break;
-		    case PlayerType.Weisswurst:
+		    case SausageType.Weisswurst:
 			    skinIcon.sprite = weisswurstSpriteList[(int) this.type];
 			    break;
-		    case PlayerType.Blutwurst:
+		    case SausageType.Blutwurst:
 			    skinIcon.sprite = blutwurstSpriteList[(int) this.type];
 			    break;
 	    }
@@ -47,7 +47,7 @@ public class TrailOverCoins : BaseWindow {
 		    throw new ArgumentException("trial should not contain an achievement-based skin!");
 	    }
 			
-	     skinName.text = skin.DisplayName;
+	     skinName.text = skin.Name.GetCurrent();
 	     price.text = string.Format(StringHelper.simple, skin.SkinPrice);
 	     openWindow();
     }
@@ -86,10 +86,10 @@ public class TrailOverCoins : BaseWindow {
     public void buy() {
         if (type != SkinType.None) {
             var skin = SkinData.Instance.GetInfo(type);
-            if (skin.SkinPrice <= Player.Instance.coins) {
-                Player.Instance.coins -= skin.SkinPrice;
+            if (skin.SkinPrice <= UserState.coins) {
+                UserState.coins -= skin.SkinPrice;
                 ItemManager.unlock(type);
-                ItemManager.currentSkin = type;
+                ItemManager.CurrentSkinType = type;
             }
             else {
                 GameplayUI.Instance.openCoinShop();
@@ -106,7 +106,7 @@ public class TrailOverCoins : BaseWindow {
         GameplayUI.lockInterface = true;
         yield return Timing.WaitForSeconds(0.3f);
         closeWindow();
-        Player.Instance.reload();
+        Player.Instance.Reload();
         GameplayUI.lockInterface = false;
     }
     

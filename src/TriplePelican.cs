@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms.Impl;
-using SausageRun.Audio;
 
 public class TriplePelican : ObstacleBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SausageRun.Audio;
 
 public class WinMarker : BaseBehavior
 {

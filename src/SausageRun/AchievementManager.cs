@@ -6,6 +6,11 @@ namespace SausageRun
     public static class AchievementManager
     {
         /// <summary>
+        /// Set by the debug toggle: the next death reports DIE HARD complete.
+        /// </summary>
+        public static bool ForceDieHard;
+
+        /// <summary>
         /// Saves overall survived score.
         /// </summary>
         public static void UpdateScoreProgress()
@@ -186,6 +191,13 @@ public static void unlock(AchievementType type, float progress, bool ceilToInt)
 
         public static void setDeathProgress(ObstacleType type)
         {
+            if (ForceDieHard)
+            {
+                ForceDieHard = false;
+                unlock(AchievementType.DIE_HARD);
+                return;
+            }
+
             // Variants are mapped to their base obstacle so that each family sets a single flag.
             // Obstacle types not listed here never count.
             switch (type)

@@ -231,6 +231,8 @@ namespace SausageRun
                 _music_player.setParameterValue("loop", loop);
         }
 
+        public void changeLoop(MusicTrackType track) { changeLoop((int) track); }
+
         public void changeMod(int loop)
         {
             if (_music_player != null)

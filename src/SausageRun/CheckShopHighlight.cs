@@ -39,8 +39,8 @@ namespace SausageRun
                 {
                     continue;
                 }
-                // Achievement-based skins are never bought, so they never light the highlight.
-                if (skin.IsAchievementBased)
+                // Only coin skins are bought with coins, so the others never light the highlight.
+                if (skin.IsAchievementBased || skin.IsIAP)
                 {
                     continue;
                 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.CoreGameKit;
 using SausageRun.Data;
+using Assets.Project.Scripts.Utils;
 
 namespace SausageRun
 {

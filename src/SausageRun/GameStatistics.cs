@@ -164,12 +164,13 @@ namespace SausageRun
 			{
 				PlayerPrefs.SetString(pref_key.daily_run_date, DateTime.Today.ToString());
 			}
-			DateTime last_date = GetLastDate();
+			DateTime last_date = DateTime.Parse(PlayerPrefs.GetString(pref_key.daily_run_date));
 			DateTime today = DateTime.Today;
-			// The count starts again whenever today differs from GetLastDate(). The increment
-			// below then makes it 1.
+			// The count starts again on the first run of a new day. The increment below then
+			// makes it 1.
 			if (today != last_date)
 			{
+				PlayerPrefs.SetString(pref_key.daily_run_date, today.ToString());
 				PlayerPrefs.SetInt(pref_key.daily_run_count, 0);
 			}
 			IncrementCount(pref_key.daily_run_count);

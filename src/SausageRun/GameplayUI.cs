@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Assets.Project.Scripts.Utils;
 using HyperCasual;
-using LocalNotifications;
+using LanguageType = HyperCasual.Locale.LanguageType;
 using MovementEffects;
 using SausageRun.Data;
 using SausageRun.LocalNotifications;
@@ -10,13 +11,12 @@ using SausageRun.Runtime;
 using SausageRun.Scripts.UI;
 using SausageRun.Settings;
 using SausageRun.ShopComponents;
+using SausageRun.Utilities;
 using SausuageRun.Data;
-using Stores;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Assets.Project.Scripts.Helper;
 
 namespace SausageRun
 {
@@ -28,6 +28,11 @@ namespace SausageRun
         public event EventHandler GameOverStarting;
 
         public static Text ObstacleCounter;
+
+        /// <summary>
+        /// Set while a purchase is being finalised, so the shop frames ignore taps.
+        /// </summary>
+        public static bool lockInterface;
 
         public ABTestData CurrentTestData;
 
@@ -735,6 +740,8 @@ namespace SausageRun
             else
             {
                 this.sessionState.lastLevelPlayed = level;
+				// _play waits for this interstitial to close before it resets the run.
+				Timing.RunCoroutine (DisplayPreLevelInterstitial(false), this.guid);
 				Timing.RunCoroutine (this._play(), this.guid);
             }
         }

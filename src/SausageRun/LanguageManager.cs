@@ -2,6 +2,7 @@ using UnityEngine;
 using SausageRun.Data;
 using System.Collections.Generic;
 using SausageRun.Runtime;
+using LanguageType = HyperCasual.Locale.LanguageType;
 
 namespace SausageRun
 {

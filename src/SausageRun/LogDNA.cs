@@ -1,15 +1,8 @@
 using Assets.Project.Scripts.Data;
-using com.soomla.balance;
-using com.soomla.levelup;
-using com.soomla.store;
 using System.Collections.Generic;
-using Cavity.UnityEngineExtensions;
-using Game00.Scripts.Core;
-using Game00.Scripts.Data;
 using SausageRun.Data;
 using SausuageRun.Data;
 using TabTale.Plugins.PSDK;
-using TabTale.Plugins.PSDK.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

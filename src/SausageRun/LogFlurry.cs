@@ -1,9 +1,7 @@
 using UnityEngine;
-using TabTale.Plugins.PSDK.Utils;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
 
-using Cavity.UnityEngineExtensions;
 using TabTale.Plugins.PSDK;
 
 namespace SausageRun

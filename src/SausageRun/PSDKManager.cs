@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using TabTale.Plugins.PSDK;
 
 using System;
+using System.Collections.Generic;
 using SausageRun.Runtime;
 
 namespace SausageRun{
@@ -346,6 +347,20 @@ namespace SausageRun{
                     Debug.Log("Show SessionStart Failed");
                 }
             }
+        }
+
+        #endregion
+
+        #region Analytics
+
+        public void logEvent(string eventName, Dictionary<string, object> data, bool timed)
+        {
+            analyticsService.LogEvent(1L, eventName, data, timed);
+        }
+
+        public void logEndEvent(string eventName, Dictionary<string, object> data)
+        {
+            analyticsService.EndLogEvent(eventName, data);
         }
 
         #endregion

@@ -178,7 +178,11 @@ namespace UnityEngine
                 if (y is IEnumerator)
                 {
                     stack.Push((IEnumerator)y);
-                    continue;
+                    // A yield instruction is first asked on the next frame, after Update.
+                    if (!(y is CustomYieldInstruction))
+                        continue;
+                    wait = Wait.Frame;
+                    return;
                 }
                 if (y is WaitForSeconds)
                 {

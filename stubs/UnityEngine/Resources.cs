@@ -49,6 +49,13 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Object> added = new Dictionary<string, Object>();
+
+        // The host's scene builders add the assets that are no files here (prefabs, art placeholders).
+        public static void Add(string path, Object asset)
+        {
+            added[path] = asset;
+        }
 
         private static string Folder
         {
@@ -71,6 +78,8 @@ namespace UnityEngine
         {
             string key = path + "|" + systemTypeInstance.FullName;
             Object cached;
+            if (added.TryGetValue(path, out cached) && systemTypeInstance.IsInstanceOfType(cached))
+                return cached;
             if (loaded.TryGetValue(key, out cached) && cached)
                 return cached;
             Object result = null;
@@ -99,6 +108,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             loaded.Clear();
+            added.Clear();
         }
     }
 

@@ -440,7 +440,7 @@ namespace HyperCasual.Challenges
             if (activeChallenge.isComplete)
             {
                 Debug.Log("show tooltip");
-                SausuageRun.Utilities.LogDNA.missionCompleted();
+                SausageRun.LogDNA.missionCompleted();
                 challengeScreens.ShowIngameTooltip();
             }
         }

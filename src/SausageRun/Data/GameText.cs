@@ -1,6 +1,7 @@
 using System;
 using SausageRun;
 using UnityEngine;
+using LanguageType = HyperCasual.Locale.LanguageType;
 
 namespace SausageRun.Data
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace SausageRun.Data
 {
 	[Serializable]
-    public class TimedIAP
+    public partial class TimedIAP
     {
         /// <summary>
         /// An obsolete offer always counts as expired, whatever is stored in PlayerPrefs.

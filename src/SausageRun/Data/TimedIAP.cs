@@ -7,11 +7,8 @@ namespace SausageRun.Data
     /// <summary>
     /// Pairs a store product with a duration and the reward it grants.
     /// </summary>
-    [System.Serializable]
-    public class TimedIAP
+    public partial class TimedIAP
     {
-        public IAP IAP;
-
         public int Duration;
 
         public IAPReward reward;

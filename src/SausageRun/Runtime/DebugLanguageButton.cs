@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SausageRun.Data;
+using LanguageType = HyperCasual.Locale.LanguageType;
 
 namespace SausageRun.Runtime
 {

@@ -7,6 +7,7 @@ namespace SausageRun.Runtime
     using SausageRun;
     using UnityEngine;
     using UnityEngine.UI;
+    using LanguageType = HyperCasual.Locale.LanguageType;
 
     #endregion
 
@@ -66,9 +67,9 @@ namespace SausageRun.Runtime
 
         public Text GetCurrent()
         {
-            // Takes the first active TextDisplay child regardless of its Language field; with
-            // none, displays is null and reading Text throws.
-            var displays = GetComponentInChildren<TextDisplay>();
+            // Takes the first TextDisplay child LanguageManager left active, regardless of its
+            // Language field, also while the pack itself is hidden; with none, reading Text throws.
+            var displays = GetComponentsInChildren<TextDisplay>(true).FirstOrDefault(display => display.gameObject.activeSelf);
             return displays.Text;
         }
     }

@@ -8,6 +8,7 @@ namespace SausageRun.ShopComponents
     using Runtime;
     using UnityEngine;
     using UnityEngine.UI;
+    using Utilities;
 
     #endregion
 

@@ -19,7 +19,7 @@ namespace SausageRun.Utilities
                 animator.ResetTrigger(StringHelper.reset);
                 gameplayUI.setTrigger(animator, StringHelper.highlight);
                 // Logged with the skins event name, the same one the skin shop button uses.
-                LogFlurry.Skins_shop_highlight();
+                LogAnalytics.Skins_shop_highlight();
             }
             else
             {

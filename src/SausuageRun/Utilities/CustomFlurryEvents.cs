@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace SausuageRun.Utilities
+namespace SausageRun
 {
     /// <summary>
     /// Holds an event name and its parameters so the event can be sent later.
@@ -32,6 +32,9 @@ namespace SausuageRun.Utilities
     {
         WithRevive = 0,
         NoRevive = 1,
+        RevivePurchased,
+        RevivialOfferedAccepted,
+        RevivialOfferedRejected
     }
 
     public enum MissionType

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Project.Scripts.Utils;
+using SausageRun;
 
 namespace Assets.Project.Scripts.Utils
 {
@@ -151,7 +152,7 @@ namespace Assets.Project.Scripts.Utils
 		{
 			var data = new Dictionary<string, object>();
 			// Any state other than Started is logged as a completed step.
-			data.Add("action", state == TutorialStepState.Started ? "step_start" : "step_complete");
+			data.Add("action", state == TutorialStepState.Start ? "step_start" : "step_complete");
 	
 			Send(event_name, data);
 		}

@@ -1,4 +1,3 @@
-using Assets.Project.Scripts.UI.Controller;
 
 namespace Assets.Project.Scripts.Utils
 {

@@ -1,3 +1,4 @@
+using SausageRun;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,7 +23,7 @@ namespace Assets.Project.Scripts.Utils
                 menu.SkinShopButtonAnimator.ResetTrigger(StringHelper.highlight);
                 menu.SkinShopButtonAnimator.ResetTrigger(StringHelper.reset);
                 gameplayUI.setTrigger(menu.SkinShopButtonAnimator, StringHelper.highlight);
-                LogFlurry.Skins_shop_highlight();
+                LogAnalytics.Skins_shop_highlight();
             }
             else
             {

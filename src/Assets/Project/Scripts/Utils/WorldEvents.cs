@@ -1,5 +1,5 @@
 using Assets.Project.Scripts.Data;
-using Assets.Project.Scripts.UI;
+using SausageRun;
 using UnityEngine;
 
 namespace Assets.Project.Scripts.Utils

@@ -1,4 +1,5 @@
 using HyperCasual.Locale;
+using SausageRun;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,8 +35,8 @@ namespace Assets.Project.Scripts.Utils.UI
         public void UseSkin()
         {
             ShopAchievementMarker.Set(false);
-            // Hands the unlocked frame to GameplayUI as the next skin.
-            Singleton<GameplayUI>.Instance.NextSkin = SkinFrame;
+            // The unlocked skin is equipped when the next run starts.
+            ItemManager.NextSkin = SkinFrame.type;
             gameObject.SetActiveCustom(false);
         }
     }

@@ -1,24 +1,24 @@
 using Assets.Project.Scripts.Utils;
+using SausageRun;
 using SausageRun.Data;
 using SausageRun.Runtime;
 using SausageRun.ShopComponents;
-using SausuageRun.Utilities;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
 /// <summary>
-/// Shop tile for one PlayerType; tapping buys it when locked, equips it when owned, and does
+/// Shop tile for one SausageType; tapping buys it when locked, equips it when owned, and does
 /// nothing once equipped.
 /// </summary>
-public class PlayerFrame : BaseBehavior, IPointerClickHandler {
+public class SausageFrame : BaseBehavior, IPointerClickHandler {
     /// <summary>
     /// The selected tile; refresh keeps only one tile showing the selected state.
     /// </summary>
-    public static PlayerFrame current;
+    public static SausageFrame current;
 
-    public PlayerType type;
+    public SausageType type;
 
     public Text nameText;
     public NicerOutline nameOutline;
@@ -42,6 +42,13 @@ public class PlayerFrame : BaseBehavior, IPointerClickHandler {
     private bool _isAvailable;
     private bool _isEquipped;
 
+    /// <summary>
+    /// Equips the sausage chosen at game over, which waits in ItemManager.NextSausage.
+    /// </summary>
+    public static void EquipNextType() {
+        SausageShop.Instance.FindFrame(ItemManager.NextSausage).equip();
+    }
+
     public bool IsAvailable() {
         return ItemManager.isAvailable(type);
     }
@@ -54,7 +61,7 @@ public class PlayerFrame : BaseBehavior, IPointerClickHandler {
         if (GameplayUI.lockInterface)
             return;
 
-        if (Player.Instance.CanAfford(type)) {
+        if (UserState.CanAfford(type)) {
             LogDNA.unlockSausageWithCoinsEntered(type);
             GameplayUI.Instance.showShopDialog(type);
         } else {
@@ -67,22 +74,25 @@ public class PlayerFrame : BaseBehavior, IPointerClickHandler {
         if (!ItemManager.isAvailable(type))
             return;
 
-        Player.Instance.CurrentPlayerType = type;
-        ItemManager.currentType = type;
-        // Outside game over the player reloads at once; at game over the change is handed to
-        // GameplayUI via NextSausage instead.
+        // Outside game over the player reloads at once; at game over the change waits in
+        // ItemManager.NextSausage for the next play.
         if (GameplayUI.Instance.CurrentState != GameState.GameOver) {
-            Player.Instance.reload();
+            ItemManager.CurrentSausageType = type;
+            GameplayUI.Instance.OnPlayerFrameChanged();
         } else {
-            GameplayUI.Instance.NextSausage = this;
+            ItemManager.NextSausage = type;
         }
 
-        LogFlurry.Skins_selected(type.ToString());
+        LogAnalytics.Skins_selected(type.ToString());
         SausageShop.Instance.UpdateSelectedText();
         refresh();
     }
 
     public void refresh() {
+        // A hidden tile is refreshed when its shop shows.
+        if (!gameObject.activeInHierarchy)
+            return;
+
         _isSelected = type == Player.Instance.playerType;
         _isAvailable = ItemManager.isAvailable(type);
         // Equipped needs both ownership and selection, so a selected but locked type shows neither
@@ -104,7 +114,7 @@ public class PlayerFrame : BaseBehavior, IPointerClickHandler {
         if (buyButton.gameObject.activeInHierarchy) {
             buyButton.ResetTrigger(StringHelper.reset);
             buyButton.ResetTrigger(StringHelper.highlight);
-            string state = Player.Instance.CanAfford(type) ? StringHelper.highlight : StringHelper.reset;
+            string state = UserState.CanAfford(type) ? StringHelper.highlight : StringHelper.reset;
             setTrigger(buyButton, state);
         }
 
@@ -132,11 +142,4 @@ public class PlayerFrame : BaseBehavior, IPointerClickHandler {
         }
     }
 #endregion
-}
-
-public enum PlayerType {
-    None = -1,
-    Smoked = 0,
-    Weisswurst = 1,
-    Blutwurst = 2
 }

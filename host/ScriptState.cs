@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using SausageRun;
+using SausageRun.ShopComponents;
+using UnityEngine;
+
+namespace Host
+{
+    // The game's state for `print`: screens, score, coins, player, level, items and open windows.
+    public static partial class Script
+    {
+        private static readonly bool gameState = AddPrinter(PrintGame);
+
+        private static void PrintGame(TextWriter w)
+        {
+            GameplayUI ui = GameplayUI.Instance;
+            if (ui == null)
+                return;
+            w.WriteLine("state: " + ui.CurrentState + " ui " + ui.uiState + " timeScale " + F(Time.timeScale));
+            w.WriteLine("score: " + F(UserState.score) + " best " + UserState.bestScore + " coins " + UserState.coins);
+            Player player = Player.Instance;
+            if (player != null)
+            {
+                Vector3 p = player.transform.position;
+                w.WriteLine("player: x " + F(p.x) + " y " + F(p.y) + (player.isAlive ? " alive" : " dead")
+                    + (player.IsRunning ? " running" : "") + (player.isGodMode ? " god" : "") + (player.hasArmor ? " bun" : "") + (player.isFridgeActive ? " fridge" : "")
+                    + (player.isScaleActive ? " scaled" : "") + " coins " + player.localCoins);
+            }
+            GameManager game = GameManager.Instance;
+            if (game != null)
+                w.WriteLine("level: " + (game.IsRunEndless ? "endless" : game.CurrentLevel.ToString()) + " reached " + game.ReachedLevel
+                    + (game.LastRunWasWin ? " won" : ""));
+            w.WriteLine("items: skin " + ItemManager.CurrentSkinType + " sausage " + ItemManager.CurrentSausageType
+                + (game != null ? " theme " + game.EndlessThemeType : "") + " language " + ui.Language);
+            List<string> windows = OpenWindows();
+            Shown(windows, ui.ui.tutorial.parent, "tutorial");
+            Shown(windows, ui.hud.InterstitialTap, "interstitialTap");
+            Shown(windows, ui.mainMenu.trialButton, "trialOffer");
+            Shown(windows, ui.ui.loadingIndicator, "loading");
+            w.WriteLine("windows: " + string.Join(", ", windows));
+            w.WriteLine("net: " + Application.internetReachability);
+        }
+
+        // Active dialogs, popups, panels and shop tabs, by object name (the consent popup by its form).
+        private static List<string> OpenWindows()
+        {
+            List<string> names = new List<string>();
+            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+            {
+                string type = o.GetType().Name;
+                ConsentPopup consent = o as ConsentPopup;
+                if (consent != null ? consent.popupObj.activeInHierarchy : o is BaseWindow || o is ShopTab || o is IBackButtonHandler || type.EndsWith("Popup", StringComparison.Ordinal)
+                    || type.EndsWith("Panel", StringComparison.Ordinal) || type.EndsWith("Dialog", StringComparison.Ordinal))
+                {
+                    string name = ((Component)o).gameObject.name;
+                    if (!names.Contains(name))
+                        names.Add(name);
+                }
+            }
+            return names;
+        }
+
+        private static void Shown(List<string> names, GameObject go, string name)
+        {
+            if (go != null && go.activeInHierarchy)
+                names.Add(name);
+        }
+
+        private static string F(float value)
+        {
+            return value.ToString("0.##", CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Project.Scripts.Data
+{
+    public enum NearlyThereCountType
+    {
+        ShowCurrent,
+        ShowDistance,
+        ShowTarget,
+        ShowCurrentDistance
+    }
+}

@@ -1,0 +1,12 @@
+namespace SausageRun.Data
+{
+    public enum GameState
+    {
+        Intro,
+        MainMenu,
+        PrePlay,
+        InGame,
+        GameOver,
+        Won
+    }
+}

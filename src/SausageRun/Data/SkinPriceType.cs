@@ -1,0 +1,9 @@
+namespace SausageRun.Data
+{
+    public enum SkinPriceType
+    {
+        Coins,
+        Achievement,
+        IAP
+    }
+}

@@ -1,0 +1,7 @@
+namespace SausageRun
+{
+    public interface ITogglable
+    {
+        void Toggle(bool toggle);
+    }
+}

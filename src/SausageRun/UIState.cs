@@ -1,0 +1,10 @@
+namespace SausageRun
+{
+    public enum UIState
+    {
+        MainMenu,
+        InGame,
+        GameOver,
+        EndlessGameOver
+    }
+}

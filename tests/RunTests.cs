@@ -1,0 +1,145 @@
+using Host;
+using SausageRun;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // Scene 1 (the run, the interface and the shops), played through GameplayUI as the buttons do.
+    public class RunTests
+    {
+        private const float Step = 1f / 60f;
+
+        private static GameplayUI Scene(SausageType sausage)
+        {
+            World.Fresh();
+            UserState.isTutorialEnabled = false;
+            ItemManager.CurrentSausageType = sausage;
+            GameplayUI ui = Scenes.BuildGame();
+            EngineHost.RunSeconds(1f);
+            return ui;
+        }
+
+        private static void Hold(bool pressed)
+        {
+            Input.SetTouch(pressed, new Vector2(Screen.width / 2f, Screen.height / 2f));
+        }
+
+        // Frames until the condition holds, for at most the given game time.
+        private static void RunUntil(System.Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds && !condition(); t += Step)
+            {
+                EngineHost.Frame(Step);
+            }
+        }
+
+        // Every obstacle of the run a guillotine; the player stands still under the nearest blade.
+        private static Player StandUnderGuillotine(GameplayUI ui)
+        {
+            GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(0.2f);
+            Player player = Player.Instance;
+            Cutter nearest = null;
+            foreach (Cutter cutter in Object.FindObjectsOfType<Cutter>())
+            {
+                if (nearest == null || cutter.transform.position.x < nearest.transform.position.x)
+                {
+                    nearest = cutter;
+                }
+            }
+            player.lockMovement = true;
+            player.transform.position = new Vector3(nearest.transform.position.x, 0f, 0f);
+            return player;
+        }
+
+        [Fact]
+        public void HoldingTheScreenRunsAndScores()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            // The first blade stands at x = 12 and drops only after 0.9 s.
+            GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(0.2f);
+            Player player = Player.Instance;
+            float walked = player.transform.position.x;
+            Assert.True(walked > 0f);
+
+            Hold(true);
+            EngineHost.RunSeconds(0.3f);
+            Hold(false);
+
+            Assert.True(player.isAlive);
+            Assert.True(player.transform.position.x - walked > 0.25f * player.RunSpeedCurrent);
+            Assert.True(UserState.score > 0f);
+            Assert.Equal(player.transform.position.x / ConfigManager.config.distancePerScore, UserState.score, 1);
+        }
+
+        [Fact]
+        public void AGuillotineStrikeKillsAndRecordsTheCause()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            Player player = StandUnderGuillotine(ui);
+
+            RunUntil(() => !player.isAlive, 4f);
+
+            Assert.False(player.isAlive);
+            Assert.Equal(ObstacleType.Guillotine, RunData.Killer);
+            Assert.Equal(ObstacleType.Guillotine, GameStatistics.GetLastDeathCause());
+            Assert.Equal(1, GameStatistics.GetObstacleDeathTotal(ObstacleType.Guillotine));
+            Assert.Equal(1, GameStatistics.GetDeathCount());
+        }
+
+        [Fact]
+        public void ACoinOnTheWayAddsACoin()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
+            GameManager.Instance.modifierTest = ItemType.Coin;
+            int coins = UserState.coins;
+            ui.PlaySurvivalClicked();
+
+            // Walking past the first obstacle's coin slots, short of its blade.
+            EngineHost.RunSeconds(1.6f);
+
+            Assert.True(Player.Instance.isAlive);
+            Assert.Equal(1, Player.Instance.localCoins);
+            Assert.Equal(coins + 1, UserState.coins);
+        }
+
+        [Fact]
+        public void TheBunTakesOneStrikeOnly()
+        {
+            GameplayUI ui = Scene(SausageType.HoneyBun);
+            Player player = StandUnderGuillotine(ui);
+            Assert.True(player.hasArmor);
+
+            RunUntil(() => !player.hasArmor, 4f);
+            Assert.False(player.hasArmor);
+            Assert.True(player.isAlive);
+
+            RunUntil(() => !player.isAlive, 6f);
+            Assert.False(player.isAlive);
+        }
+
+        [Fact]
+        public void TheWinMarkWinsTheLevel()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            Player.Instance.toggleGodMode();
+            Assert.Equal(1, GameManager.Instance.ReachedLevel);
+            ui.PlayLevelButtonClicked(1);
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(1, GameManager.Instance.CurrentLevel);
+
+            Hold(true);
+            RunUntil(() => GameManager.Instance.LastRunWasWin, 20f);
+            Hold(false);
+
+            Assert.True(GameManager.Instance.LastRunWasWin);
+            Assert.True(Player.Instance.WinSequenceActive);
+            Assert.Equal(2, GameManager.Instance.ReachedLevel);
+        }
+    }
+}

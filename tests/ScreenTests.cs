@@ -1,0 +1,231 @@
+using Host;
+using SausageRun;
+using SausageRun.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // The screens of scene 1, driven through GameplayUI and its dialogs as their buttons do.
+    public class ScreenTests
+    {
+        private const float Step = 1f / 60f;
+
+        private static GameplayUI Scene()
+        {
+            World.Fresh();
+            UserState.isTutorialEnabled = false;
+            GameplayUI ui = Scenes.BuildGame();
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(GameState.MainMenu, ui.CurrentState);
+            return ui;
+        }
+
+        private static void Hold(bool pressed)
+        {
+            Input.SetTouch(pressed, new Vector2(Screen.width / 2f, Screen.height / 2f));
+        }
+
+        private static void RunUntil(System.Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds && !condition(); t += Step)
+            {
+                EngineHost.Frame(Step);
+            }
+        }
+
+        // Frames until the condition holds; the popups that come up on the way (a skin won, the
+        // timed offer) are closed as their X buttons do.
+        private static void PlayUntil(GameplayUI ui, System.Func<bool> condition, float seconds)
+        {
+            RunUntil(() =>
+            {
+                if (ui.ui.AchievementUnlocked.gameObject.activeSelf)
+                {
+                    ui.ui.AchievementUnlocked.Hide();
+                }
+                if (TimedOfferManager.Instance.Popup.Visible)
+                {
+                    TimedOfferManager.Instance.Popup.Hide();
+                }
+                return condition();
+            }, seconds);
+        }
+
+        // After an interstitial the game waits for a tap on its overlay.
+        private static void TapThroughAd(GameplayUI ui)
+        {
+            RunUntil(() => ui.hud.InterstitialTap.activeSelf, 1f);
+            Assert.True(ui.hud.InterstitialTap.activeSelf);
+            ui.CloseInterstitialTap();
+            EngineHost.RunSeconds(1f);
+        }
+
+        private static Cutter CutterAhead(Player player)
+        {
+            Cutter next = null;
+            foreach (Cutter cutter in Object.FindObjectsOfType<Cutter>())
+            {
+                float x = cutter.transform.position.x;
+                // One the player has not yet come close enough to set off.
+                if (x > player.transform.position.x + cutter.distanceToActivate && (next == null || x < next.transform.position.x))
+                {
+                    next = cutter;
+                }
+            }
+            return next;
+        }
+
+        // An endless run of guillotines: the player runs to 10 points, then stops under the next blade.
+        private static Player RunAndDie(GameplayUI ui)
+        {
+            GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
+            GameManager.Instance.modifierTest = ItemType.Coin;
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(0.2f);
+            Player player = Player.Instance;
+            player.toggleGodMode();
+            Hold(true);
+            RunUntil(() => UserState.score >= 10f && CutterAhead(player) != null, 20f);
+            Hold(false);
+            player.toggleGodMode();
+            Cutter next = CutterAhead(player);
+            player.lockMovement = true;
+            player.transform.position = new Vector3(next.transform.position.x, 0f, 0f);
+            RunUntil(() => !player.isAlive, 6f);
+            Assert.False(player.isAlive);
+            return player;
+        }
+
+        [Fact]
+        public void APlayerWhoDiesEndsOnTheGameOverButtons()
+        {
+            GameplayUI ui = Scene();
+            RunAndDie(ui);
+            int score = Mathf.RoundToInt(UserState.score);
+
+            PlayUntil(ui, () => ui.ui.continueUI.gameObject.activeSelf, 5f);
+            Assert.Equal(GameState.GameOver, ui.CurrentState);
+            // The revive offer runs out on its own.
+            PlayUntil(ui, () => ui.uiState == UIState.EndlessGameOver, 12f);
+
+            Assert.Equal(UIState.EndlessGameOver, ui.uiState);
+            Assert.Equal(GameState.MainMenu, ui.CurrentState);
+            Assert.False(ui.ui.continueUI.gameObject.activeSelf);
+            EngineHost.RunSeconds(0.5f);
+            Assert.True(ui.gameOver.playAgainButton.activeSelf);
+            Assert.Equal(Vector3.one, ui.gameOver.playAgainButton.transform.localScale);
+            Assert.Equal(score, UserState.bestScore);
+            Assert.True(ui.gameOver.shareBestButton.activeSelf);
+            Assert.Equal(1, RunCounter.GetCurrent());
+
+            ui.playAgain(0);
+            TapThroughAd(ui);
+            Assert.Equal(GameState.InGame, ui.CurrentState);
+            Assert.True(Player.Instance.isAlive);
+            Assert.True(UserState.score < score);
+        }
+
+        [Fact]
+        public void AWatchedVideoRevivesThePlayer()
+        {
+            GameplayUI ui = Scene();
+            Player player = RunAndDie(ui);
+            PlayUntil(ui, () => ui.ui.continueUI.gameObject.activeSelf, 5f);
+            Assert.True(ui.ui.continueUI.gameObject.activeSelf);
+            float score = UserState.score;
+
+            ui.ui.continueUI.revive();
+            RunUntil(() => ui.CurrentState == GameState.InGame && !player.lockMovement, 5f);
+
+            Assert.True(player.isAlive);
+            Assert.True(RunData.ReviveUsed);
+            Assert.Equal(score, UserState.score);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(ui.ui.continueUI.gameObject.activeSelf);
+            Assert.False(ui.hud.countdown.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void PauseStopsTheRunAndResumeCountsItBackIn()
+        {
+            GameplayUI ui = Scene();
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(0.5f);
+            Player player = Player.Instance;
+
+            ui.pause();
+            Assert.True(ui.ui.pausePanel.gameObject.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            float x = player.transform.position.x;
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(x, player.transform.position.x);
+
+            ui.ui.pausePanel.Resume();
+            Assert.False(ui.ui.pausePanel.gameObject.activeSelf);
+            Assert.True(ui.hud.countdown.gameObject.activeSelf);
+            Assert.Equal("3", ui.hud.countdown.text);
+            RunUntil(() => Time.timeScale > 0f, 3f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(ui.hud.countdown.gameObject.activeSelf);
+            Assert.Equal(GameState.InGame, ui.CurrentState);
+            x = player.transform.position.x;
+            EngineHost.RunSeconds(0.5f);
+            Assert.True(player.transform.position.x > x);
+        }
+
+        [Fact]
+        public void TheSettingsTogglesStoreTheirValue()
+        {
+            GameplayUI ui = Scene();
+            SettingsUI settings = ui.ui.settings;
+            ui.openSettings();
+            Assert.True(settings.sfxToggle.isOn);
+            Assert.True(settings.musicToggle.isOn);
+            Assert.True(settings.vibrateToggle.isOn);
+
+            settings.sfxToggle.isOn = false;
+            settings.musicToggle.isOn = false;
+            settings.vibrateToggle.isOn = false;
+            settings.closeWindow();
+
+            Assert.False(AudioManager.isSoundEnabled);
+            Assert.False(AudioManager.isMusicEnabled);
+            Assert.False(UserState.isVibrateEnabled);
+            ui.openSettings();
+            Assert.False(settings.sfxToggle.isOn);
+            Assert.False(settings.musicToggle.isOn);
+            Assert.False(settings.vibrateToggle.isOn);
+
+            settings.musicToggle.isOn = true;
+            Assert.True(AudioManager.isMusicEnabled);
+            Assert.False(AudioManager.isSoundEnabled);
+        }
+
+        [Fact]
+        public void AWonLevelOffersTheNextOne()
+        {
+            GameplayUI ui = Scene();
+            Player.Instance.toggleGodMode();
+            ui.OpenLevelsPanel();
+            EngineHost.RunSeconds(0.6f);
+            ui.PlayLevelButtonClicked(1);
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(1, GameManager.Instance.CurrentLevel);
+
+            Hold(true);
+            PlayUntil(ui, () => ui.ui.levelCompleteDialog.gameObject.activeSelf, 30f);
+            Hold(false);
+            Assert.True(ui.ui.levelCompleteDialog.gameObject.activeSelf);
+            Assert.Equal(GameState.Won, ui.CurrentState);
+            Assert.Equal(2, GameManager.Instance.ReachedLevel);
+
+            ui.ui.levelCompleteDialog.OnTapNext();
+            TapThroughAd(ui);
+            Assert.False(ui.ui.levelCompleteDialog.gameObject.activeSelf);
+            Assert.Equal(2, GameManager.Instance.CurrentLevel);
+            Assert.Equal(GameState.InGame, ui.CurrentState);
+            Assert.True(Player.Instance.isAlive);
+        }
+    }
+}
