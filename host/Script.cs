@@ -3,21 +3,25 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
     // A typed script, one command a line:
     //   start                         start the app: load scene 0 (the splash)
     //   tap Component.method [args]   call a handler of an active component (what a button calls), then a frame
-    //   click Type [index|name]       click an active object that takes pointer clicks (LevelButton, frames), then a frame
+    //   click Type [index|name]       click an active object that takes pointer clicks (Button, Toggle, LevelButton, frames), then a frame
     //   hold | release                press or lift a finger at the screen's centre, then a frame
     //   wait N                        run N seconds of game time
     //   back                          press the Back key (Escape), then two frames
     //   background | foreground       send the app to the background or bring it back, then a frame
     //   net on|off|wifi|cellular      set the network reachability, then a frame
+    //   notification ID               the player taps the scheduled notification ID (the app in the background)
+    //   pref KEY VALUE                set a saved value (PlayerPrefs), e.g. before start for a returning player
     //   print [prefs]                 the state: scene and what parts add (AddPrinter); with prefs the PlayerPrefs too
     //   # comment, blank lines        ignored
     public static partial class Script
@@ -112,6 +116,14 @@ namespace Host
                     Net(words, output);
                     EngineHost.Frame();
                     break;
+                case "notification":
+                    int id;
+                    if (words.Length < 2 || !int.TryParse(words[1], out id) || !NotificationManager.Open(id))
+                        output.WriteLine("no scheduled notification: " + line);
+                    break;
+                case "pref":
+                    Pref(words, output);
+                    break;
                 case "print":
                     Print(words, output);
                     break;
@@ -161,6 +173,7 @@ namespace Host
         }
 
         // The n-th active object of the type (0 first), or the one whose name is the word or ends with it.
+        // A Button calls its onClick and a Toggle flips, as their pointer clicks do in Unity.
         private static void Click(string[] words, TextWriter output)
         {
             if (words.Length < 2)
@@ -173,23 +186,42 @@ namespace Host
             foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Component)))
             {
                 Type type = o.GetType();
-                IPointerClickHandler handler = o as IPointerClickHandler;
-                if (handler == null || (type.Name != words[1] && type.FullName != words[1]))
+                if (!(o is IPointerClickHandler || o is Button || o is Toggle) || (type.Name != words[1] && type.FullName != words[1]))
                     continue;
                 string name = ((Component)o).gameObject.name;
                 if (byIndex ? index-- != 0 : !name.EndsWith(words[2], StringComparison.Ordinal))
                     continue;
-                try
-                {
-                    handler.OnPointerClick(new PointerEventData());
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Selectable selectable = o as Selectable;
+                if (selectable != null && !selectable.interactable)
+                    output.WriteLine(name + " is not interactable");
+                else if (o is Button)
+                    ((Button)o).onClick.Invoke();
+                else if (o is Toggle)
+                    ((Toggle)o).isOn = !((Toggle)o).isOn;
+                else
+                    ((IPointerClickHandler)o).OnPointerClick(new PointerEventData());
                 return;
             }
             output.WriteLine("no active " + string.Join(" ", words, 1, words.Length - 1));
+        }
+
+        // A saved value, as a returning player's device holds it: a whole number, a decimal number or text.
+        private static void Pref(string[] words, TextWriter output)
+        {
+            if (words.Length < 3)
+            {
+                output.WriteLine("pref needs a key and a value");
+                return;
+            }
+            int i;
+            float f;
+            if (int.TryParse(words[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+                PlayerPrefs.SetInt(words[1], i);
+            else if (float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+                PlayerPrefs.SetFloat(words[1], f);
+            else
+                PlayerPrefs.SetString(words[1], words[2]);
+            PlayerPrefs.Save();
         }
 
         private static void Net(string[] words, TextWriter output)

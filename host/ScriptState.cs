@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using SausageRun;
 using SausageRun.ShopComponents;
+using SausageRun.UI;
 using UnityEngine;
 
 namespace Host
@@ -39,7 +40,16 @@ namespace Host
             Shown(windows, ui.hud.InterstitialTap, "interstitialTap");
             Shown(windows, ui.mainMenu.trialButton, "trialOffer");
             Shown(windows, ui.ui.loadingIndicator, "loading");
+            LocalNotificationsHandler notifications = UnityEngine.Object.FindObjectOfType<LocalNotificationsHandler>();
+            if (notifications != null && notifications.callbackPopup.activeInHierarchy)
+                windows.Add("notification \"" + notifications.callbackTitle.text + "\"");
             w.WriteLine("windows: " + string.Join(", ", windows));
+            if (ui.ui.warningDialog.gameObject.activeInHierarchy)
+                w.WriteLine("warning: " + ui.ui.warningDialog.message.text);
+            foreach (AchievementButton row in UnityEngine.Object.FindObjectsOfType<AchievementButton>())
+                w.WriteLine("achievement " + row.name + ": " + row.AchievementTextDisplay.text + " " + row.CounterText.text);
+            w.WriteLine("settings: sound " + On(AudioManager.isSoundEnabled) + " music " + On(AudioManager.isMusicEnabled)
+                + " vibrate " + On(UserState.isVibrateEnabled) + " tutorial " + On(UserState.isTutorialEnabled));
             w.WriteLine("net: " + Application.internetReachability);
         }
 
@@ -66,6 +76,11 @@ namespace Host
         {
             if (go != null && go.activeInHierarchy)
                 names.Add(name);
+        }
+
+        private static string On(bool on)
+        {
+            return on ? "on" : "off";
         }
 
         private static string F(float value)

@@ -76,12 +76,21 @@ namespace Tests
             return next;
         }
 
-        // An endless run of guillotines: the player runs to 10 points, then stops under the next blade.
-        private static Player RunAndDie(GameplayUI ui)
+        // A run of guillotines (endless unless a level is given): the player runs to 10 points, then
+        // stops under the next blade.
+        private static Player RunAndDie(GameplayUI ui, int level = 0)
         {
             GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
             GameManager.Instance.modifierTest = ItemType.Coin;
-            ui.PlaySurvivalClicked();
+            if (level == 0)
+            {
+                ui.PlaySurvivalClicked();
+            }
+            else
+            {
+                ui.PlayLevelButtonClicked(level);
+                EngineHost.RunSeconds(0.5f);
+            }
             EngineHost.RunSeconds(0.2f);
             Player player = Player.Instance;
             player.toggleGodMode();
@@ -124,6 +133,51 @@ namespace Tests
             Assert.Equal(GameState.InGame, ui.CurrentState);
             Assert.True(Player.Instance.isAlive);
             Assert.True(UserState.score < score);
+        }
+
+        [Fact]
+        public void AScoreRoundingToTheBestIsNoNewBest()
+        {
+            GameplayUI ui = Scene();
+            RunAndDie(ui);
+            UserState.bestScore = 10;
+            UserState.score = 10.3f;
+
+            PlayUntil(ui, () => ui.uiState == UIState.EndlessGameOver, 12f);
+
+            Assert.Equal(UIState.EndlessGameOver, ui.uiState);
+            Assert.Equal(10, UserState.bestScore);
+            Assert.False(ui.hud.scoreAnimator.GetBool(StringHelper.newBest));
+            Assert.False(ui.ui.fade.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void HomeFromALostLevelWaitsForTheInterstitial()
+        {
+            GameplayUI ui = Scene();
+            RunAndDie(ui, 1);
+            PlayUntil(ui, () => ui.ui.levelGameoverDialog.gameObject.activeSelf || ui.ui.continueUI.gameObject.activeSelf, 5f);
+            if (ui.ui.continueUI.gameObject.activeSelf)
+            {
+                ui.ui.continueUI.closeWindow();
+            }
+            PlayUntil(ui, () => ui.ui.levelGameoverDialog.gameObject.activeSelf, 5f);
+            Assert.True(ui.ui.levelGameoverDialog.gameObject.activeSelf);
+
+            ui.ui.levelGameoverDialog.OnTapHome();
+            Assert.True(PSDKManager.Instance.interstitialShowing);
+            while (PSDKManager.Instance.interstitialShowing)
+            {
+                Assert.Equal(GameState.GameOver, ui.CurrentState);
+                EngineHost.Frame(Step);
+            }
+            EngineHost.RunSeconds(0.5f);
+
+            Assert.Equal(GameState.MainMenu, ui.CurrentState);
+            Assert.Equal(UIState.MainMenu, ui.uiState);
+            Assert.Equal(0, GameManager.Instance.CurrentLevel);
+            Assert.True(ui.mainMenu.levelsHolder.activeSelf);
+            Assert.True(Player.Instance.isAlive);
         }
 
         [Fact]

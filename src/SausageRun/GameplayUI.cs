@@ -1562,7 +1562,7 @@ namespace SausageRun
             }
             if (Singleton<GameManager>.Instance.IsRunEndless)
             {
-                if (UserState.score > UserState.bestScore)
+                if (Mathf.RoundToInt(UserState.score) > UserState.bestScore)
                 {
                     HandleNewBestScore.Perform(this);
                 }
@@ -1972,7 +1972,7 @@ namespace SausageRun
         public void HomeButtonClicked()
         {
             uiState = UIState.MainMenu;
-            StartCoroutine(_home());
+            Timing.RunCoroutine(_home(), guid);
         }
 
         public void ResetAchievementPopupCounter()
