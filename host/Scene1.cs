@@ -12,8 +12,6 @@ namespace Host
         {
             RunScene.Build();
             GameplayUI ui = UiScene.Build();
-            // TEMP
-            SausageRun.LocalNotifications.LocalNotificationsManager.instance = ui.GetComponentInChildren<SausageRun.LocalNotifications.LocalNotificationsManager>(true);
             ServicesScene.Build(ui);
             ShopScene.Build(ui);
             return ui;

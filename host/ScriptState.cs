@@ -26,13 +26,15 @@ namespace Host
             {
                 Vector3 p = player.transform.position;
                 w.WriteLine("player: x " + F(p.x) + " y " + F(p.y) + (player.isAlive ? " alive" : " dead")
-                    + (player.IsRunning ? " running" : "") + (player.isGodMode ? " god" : "") + (player.hasArmor ? " bun" : "") + (player.isFridgeActive ? " fridge" : "")
-                    + (player.isScaleActive ? " scaled" : "") + " coins " + player.localCoins);
+                    + (player.IsRunning ? " running" : "") + (player.isGodMode ? " god" : "") + (player.hasArmor ? " bun" : "")
+                    + (player.isFridgeActive ? " fridge" : "") + (player.isScaleActive ? " scaled" : "") + " coins " + player.localCoins);
             }
             GameManager game = GameManager.Instance;
             if (game != null)
                 w.WriteLine("level: " + (game.IsRunEndless ? "endless" : game.CurrentLevel.ToString()) + " reached " + game.ReachedLevel
                     + (game.LastRunWasWin ? " won" : ""));
+            if (game != null && (game.obstacleTest != ObstacleType.None || game.modifierTest != ItemType.None || game.themeModifier != ThemeType.None))
+                w.WriteLine("debug: obstacle " + game.obstacleTest + " item " + game.modifierTest + " theme " + game.themeModifier);
             w.WriteLine("items: skin " + ItemManager.CurrentSkinType + " sausage " + ItemManager.CurrentSausageType
                 + (game != null ? " theme " + game.EndlessThemeType : "") + " language " + ui.Language);
             List<string> windows = OpenWindows();
@@ -61,8 +63,9 @@ namespace Host
             {
                 string type = o.GetType().Name;
                 ConsentPopup consent = o as ConsentPopup;
-                if (consent != null ? consent.popupObj.activeInHierarchy : o is BaseWindow || o is ShopTab || o is IBackButtonHandler || type.EndsWith("Popup", StringComparison.Ordinal)
-                    || type.EndsWith("Panel", StringComparison.Ordinal) || type.EndsWith("Dialog", StringComparison.Ordinal))
+                if (consent != null ? consent.popupObj.activeInHierarchy : o is BaseWindow || o is ShopTab || o is IBackButtonHandler
+                    || type.EndsWith("Popup", StringComparison.Ordinal) || type.EndsWith("Panel", StringComparison.Ordinal)
+                    || type.EndsWith("Dialog", StringComparison.Ordinal))
                 {
                     string name = ((Component)o).gameObject.name;
                     if (!names.Contains(name))

@@ -30,7 +30,7 @@ namespace Host
             new GameObject("IAPManager").AddComponent<IAPManager>();
             ui.CurrentTestData = Resources.Load<ABTestData>("Data/ForceOnlineTest");
 
-            LocalNotificationsManager.instance.defines = new List<LocalNotificationDefine>
+            ui.GetComponentInChildren<LocalNotificationsManager>(true).defines = new List<LocalNotificationDefine>
             {
                 Resources.Load<LocalNotificationDefine>("Data/Notifications/EasterEggSkinNotif"),
                 Resources.Load<LocalNotificationDefine>("Data/Notifications/GetCoinsNotif")

@@ -185,6 +185,8 @@ namespace Host
             piggy.Popup = Add<PiggyBankPopup>(at, "PiggyBankPopup", false);
             piggy.MenuButtonShowTarget = GameSettings.Instance.PiggyBankSettings.menuButtonShowTarget;
             Fill(piggy, piggy.transform);
+            piggy.MenuButton.AddComponent<Button>().onClick.AddListener(piggy.Popup.Show);
+            ui.gameOver.achievementButton.AddComponent<Button>().onClick.AddListener(ui.hud.AchievementsPopup.Show);
 
             Add<LocalNotificationsManager>(at, "LocalNotificationsManager");
         }

@@ -28,8 +28,8 @@ namespace FMODUnity
     /// <summary>One VCA and one bus per path, as in the Studio system; cleared on engine reset.</summary>
     public static class RuntimeManager
     {
-        private static readonly Dictionary<string, VCA> vcas = new Dictionary<string, VCA>();
-        private static readonly Dictionary<string, Bus> buses = new Dictionary<string, Bus>();
+        private static readonly Dictionary<string, Volume> vcas = new Dictionary<string, Volume>();
+        private static readonly Dictionary<string, Volume> buses = new Dictionary<string, Volume>();
         private static bool hooked;
 
         public static EventInstance CreateInstance(string path)
@@ -46,26 +46,24 @@ namespace FMODUnity
 
         public static VCA GetVCA(string path)
         {
-            Hook();
-            VCA vca;
-            if (!vcas.TryGetValue(path, out vca))
-            {
-                vca = new VCA();
-                vcas[path] = vca;
-            }
-            return vca;
+            return new VCA(Find(vcas, path));
         }
 
         public static Bus GetBus(string path)
         {
+            return new Bus(Find(buses, path));
+        }
+
+        private static Volume Find(Dictionary<string, Volume> volumes, string path)
+        {
             Hook();
-            Bus bus;
-            if (!buses.TryGetValue(path, out bus))
+            Volume volume;
+            if (!volumes.TryGetValue(path, out volume))
             {
-                bus = new Bus();
-                buses[path] = bus;
+                volume = new Volume();
+                volumes[path] = volume;
             }
-            return bus;
+            return volume;
         }
 
         private static void Hook()

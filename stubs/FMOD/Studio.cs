@@ -41,23 +41,41 @@ namespace FMOD.Studio
         }
     }
 
-    public class VCA
+    // Handles, as in FMOD: a default (never fetched) handle is invalid and its calls do nothing.
+    public struct VCA
     {
-        private float volume = 1f;
+        private readonly Volume state;
+
+        internal VCA(Volume state)
+        {
+            this.state = state;
+        }
 
         public void setVolume(float volume)
         {
-            this.volume = volume;
+            if (state != null)
+                state.value = volume;
         }
     }
 
-    public class Bus
+    public struct Bus
     {
-        private float volume = 1f;
+        private readonly Volume state;
+
+        internal Bus(Volume state)
+        {
+            this.state = state;
+        }
 
         public void setVolume(float volume)
         {
-            this.volume = volume;
+            if (state != null)
+                state.value = volume;
         }
+    }
+
+    internal sealed class Volume
+    {
+        internal float value = 1f;
     }
 }
