@@ -29,12 +29,7 @@ namespace Tests
         // Scene 1 on the device as it is (PlayerPrefs set before the start count as earlier launches).
         private static GameplayUI Start()
         {
-            UserState.isTutorialEnabled = false;
-            RunScene.Build();
-            GameplayUI ui = UiScene.Build();
-            ServicesScene.Build(ui);
-            ShopScene.Build(ui);
-            EngineHost.RunSeconds(1f);
+            GameplayUI ui = World.Game();
             Assert.Equal(GameState.MainMenu, ui.CurrentState);
             return ui;
         }

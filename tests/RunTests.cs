@@ -8,30 +8,11 @@ namespace Tests
     // Scene 1 (the run, the interface and the shops), played through GameplayUI as the buttons do.
     public class RunTests
     {
-        private const float Step = 1f / 60f;
-
         private static GameplayUI Scene(SausageType sausage)
         {
             World.Fresh();
-            UserState.isTutorialEnabled = false;
             ItemManager.CurrentSausageType = sausage;
-            GameplayUI ui = Scenes.BuildGame();
-            EngineHost.RunSeconds(1f);
-            return ui;
-        }
-
-        private static void Hold(bool pressed)
-        {
-            Input.SetTouch(pressed, new Vector2(Screen.width / 2f, Screen.height / 2f));
-        }
-
-        // Frames until the condition holds, for at most the given game time.
-        private static void RunUntil(System.Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds && !condition(); t += Step)
-            {
-                EngineHost.Frame(Step);
-            }
+            return World.Game();
         }
 
         // Every obstacle of the run a guillotine; the player stands still under the nearest blade.
@@ -66,9 +47,9 @@ namespace Tests
             float walked = player.transform.position.x;
             Assert.True(walked > 0f);
 
-            Hold(true);
+            World.Hold(true);
             EngineHost.RunSeconds(0.3f);
-            Hold(false);
+            World.Hold(false);
 
             Assert.True(player.isAlive);
             Assert.True(player.transform.position.x - walked > 0.25f * player.RunSpeedCurrent);
@@ -82,7 +63,7 @@ namespace Tests
             GameplayUI ui = Scene(SausageType.Smoked);
             Player player = StandUnderGuillotine(ui);
 
-            RunUntil(() => !player.isAlive, 4f);
+            World.RunUntil(() => !player.isAlive, 4f);
 
             Assert.False(player.isAlive);
             Assert.Equal(ObstacleType.Guillotine, RunData.Killer);
@@ -115,11 +96,11 @@ namespace Tests
             Player player = StandUnderGuillotine(ui);
             Assert.True(player.hasArmor);
 
-            RunUntil(() => !player.hasArmor, 4f);
+            World.RunUntil(() => !player.hasArmor, 4f);
             Assert.False(player.hasArmor);
             Assert.True(player.isAlive);
 
-            RunUntil(() => !player.isAlive, 6f);
+            World.RunUntil(() => !player.isAlive, 6f);
             Assert.False(player.isAlive);
         }
 
@@ -133,9 +114,9 @@ namespace Tests
             EngineHost.RunSeconds(1f);
             Assert.Equal(1, GameManager.Instance.CurrentLevel);
 
-            Hold(true);
-            RunUntil(() => GameManager.Instance.LastRunWasWin, 20f);
-            Hold(false);
+            World.Hold(true);
+            World.RunUntil(() => GameManager.Instance.LastRunWasWin, 20f);
+            World.Hold(false);
 
             Assert.True(GameManager.Instance.LastRunWasWin);
             Assert.True(Player.Instance.WinSequenceActive);

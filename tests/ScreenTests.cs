@@ -9,36 +9,19 @@ namespace Tests
     // The screens of scene 1, driven through GameplayUI and its dialogs as their buttons do.
     public class ScreenTests
     {
-        private const float Step = 1f / 60f;
-
         private static GameplayUI Scene()
         {
             World.Fresh();
-            UserState.isTutorialEnabled = false;
-            GameplayUI ui = Scenes.BuildGame();
-            EngineHost.RunSeconds(1f);
+            GameplayUI ui = World.Game();
             Assert.Equal(GameState.MainMenu, ui.CurrentState);
             return ui;
-        }
-
-        private static void Hold(bool pressed)
-        {
-            Input.SetTouch(pressed, new Vector2(Screen.width / 2f, Screen.height / 2f));
-        }
-
-        private static void RunUntil(System.Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds && !condition(); t += Step)
-            {
-                EngineHost.Frame(Step);
-            }
         }
 
         // Frames until the condition holds; the popups that come up on the way (a skin won, the
         // timed offer) are closed as their X buttons do.
         private static void PlayUntil(GameplayUI ui, System.Func<bool> condition, float seconds)
         {
-            RunUntil(() =>
+            World.RunUntil(() =>
             {
                 if (ui.ui.AchievementUnlocked.gameObject.activeSelf)
                 {
@@ -55,7 +38,7 @@ namespace Tests
         // After an interstitial the game waits for a tap on its overlay.
         private static void TapThroughAd(GameplayUI ui)
         {
-            RunUntil(() => ui.hud.InterstitialTap.activeSelf, 1f);
+            World.RunUntil(() => ui.hud.InterstitialTap.activeSelf, 1f);
             Assert.True(ui.hud.InterstitialTap.activeSelf);
             ui.CloseInterstitialTap();
             EngineHost.RunSeconds(1f);
@@ -94,14 +77,14 @@ namespace Tests
             EngineHost.RunSeconds(0.2f);
             Player player = Player.Instance;
             player.toggleGodMode();
-            Hold(true);
-            RunUntil(() => UserState.score >= 10f && CutterAhead(player) != null, 20f);
-            Hold(false);
+            World.Hold(true);
+            World.RunUntil(() => UserState.score >= 10f && CutterAhead(player) != null, 20f);
+            World.Hold(false);
             player.toggleGodMode();
             Cutter next = CutterAhead(player);
             player.lockMovement = true;
             player.transform.position = new Vector3(next.transform.position.x, 0f, 0f);
-            RunUntil(() => !player.isAlive, 6f);
+            World.RunUntil(() => !player.isAlive, 6f);
             Assert.False(player.isAlive);
             return player;
         }
@@ -169,7 +152,7 @@ namespace Tests
             while (PSDKManager.Instance.interstitialShowing)
             {
                 Assert.Equal(GameState.GameOver, ui.CurrentState);
-                EngineHost.Frame(Step);
+                EngineHost.Frame();
             }
             EngineHost.RunSeconds(0.5f);
 
@@ -190,7 +173,7 @@ namespace Tests
             float score = UserState.score;
 
             ui.ui.continueUI.revive();
-            RunUntil(() => ui.CurrentState == GameState.InGame && !player.lockMovement, 5f);
+            World.RunUntil(() => ui.CurrentState == GameState.InGame && !player.lockMovement, 5f);
 
             Assert.True(player.isAlive);
             Assert.True(RunData.ReviveUsed);
@@ -219,7 +202,7 @@ namespace Tests
             Assert.False(ui.ui.pausePanel.gameObject.activeSelf);
             Assert.True(ui.hud.countdown.gameObject.activeSelf);
             Assert.Equal("3", ui.hud.countdown.text);
-            RunUntil(() => Time.timeScale > 0f, 3f);
+            World.RunUntil(() => Time.timeScale > 0f, 3f);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(ui.hud.countdown.gameObject.activeSelf);
             Assert.Equal(GameState.InGame, ui.CurrentState);
@@ -267,9 +250,9 @@ namespace Tests
             EngineHost.RunSeconds(1f);
             Assert.Equal(1, GameManager.Instance.CurrentLevel);
 
-            Hold(true);
+            World.Hold(true);
             PlayUntil(ui, () => ui.ui.levelCompleteDialog.gameObject.activeSelf, 30f);
-            Hold(false);
+            World.Hold(false);
             Assert.True(ui.ui.levelCompleteDialog.gameObject.activeSelf);
             Assert.Equal(GameState.Won, ui.CurrentState);
             Assert.Equal(2, GameManager.Instance.ReachedLevel);

@@ -17,17 +17,7 @@ namespace Tests
         private static GameplayUI Scene()
         {
             World.Fresh();
-            UserState.isTutorialEnabled = false;
-            RunScene.Build();
-            GameplayUI ui = UiScene.Build();
-            // The store's manager, which the IAP skins' frames ask for their price.
-            if (IAPManager.Instance == null)
-            {
-                new GameObject("IAPManager").AddComponent<IAPManager>();
-            }
-            ShopScene.Build(ui);
-            EngineHost.RunSeconds(1f);
-            return ui;
+            return World.Game();
         }
 
         private static void Click(GameObject button)
