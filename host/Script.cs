@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Assets.SimpleAndroidNotifications;
+using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -21,7 +22,7 @@ namespace Host
     //   background | foreground       send the app to the background or bring it back, then a frame
     //   net on|off|wifi|cellular      set the network reachability, then a frame
     //   notification ID               the player taps the scheduled notification ID (the app in the background)
-    //   pref KEY VALUE                set a saved value (PlayerPrefs), e.g. before start for a returning player
+    //   abtest GROUP                  the A/B test server answers with GROUP (e.g. force_online_on_notifications_on)
     //   print [prefs]                 the state: scene and what parts add (AddPrinter); with prefs the PlayerPrefs too
     //   # comment, blank lines        ignored
     public static partial class Script
@@ -121,8 +122,8 @@ namespace Host
                     if (words.Length < 2 || !int.TryParse(words[1], out id) || !NotificationManager.Open(id))
                         output.WriteLine("no scheduled notification: " + line);
                     break;
-                case "pref":
-                    Pref(words, output);
+                case "abtest":
+                    AbTest(words, output);
                     break;
                 case "print":
                     Print(words, output);
@@ -206,22 +207,15 @@ namespace Host
         }
 
         // A saved value, as a returning player's device holds it: a whole number, a decimal number or text.
-        private static void Pref(string[] words, TextWriter output)
+        // The A/B test server (the ads SDK's stand-in) answers with this group from now on.
+        private static void AbTest(string[] words, TextWriter output)
         {
-            if (words.Length < 3)
+            if (words.Length < 2)
             {
-                output.WriteLine("pref needs a key and a value");
+                output.WriteLine("abtest needs a group name");
                 return;
             }
-            int i;
-            float f;
-            if (int.TryParse(words[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-                PlayerPrefs.SetInt(words[1], i);
-            else if (float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-                PlayerPrefs.SetFloat(words[1], f);
-            else
-                PlayerPrefs.SetString(words[1], words[2]);
-            PlayerPrefs.Save();
+            PsdkAnalytics.ServedGroup = words[1];
         }
 
         private static void Net(string[] words, TextWriter output)

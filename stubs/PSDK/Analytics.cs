@@ -34,12 +34,20 @@ namespace TabTale.Plugins.PSDK
         }
 
         /// <summary>
-        /// No test group is served: the answer comes on the next frame with an empty response.
+        /// The A/B test group the engagement server answers with: none, unless the host's script names one.
+        /// </summary>
+        public static string ServedGroup;
+
+        /// <summary>
+        /// The answer comes on the next frame: an empty response, or the served group under the SDK's group key.
         /// </summary>
         public bool RequestEngagement(string decisionPoint, Dictionary<string, object> parameters)
         {
             Debug.Log("PSDK analytics: engagement request " + decisionPoint + " " + Format(parameters));
-            PsdkEventSystem.Instance.RaiseRequestEngagementComplete(decisionPoint, new Dictionary<string, object>());
+            Dictionary<string, object> response = new Dictionary<string, object>();
+            if (ServedGroup != null)
+                response["gldVersion"] = ServedGroup;
+            PsdkEventSystem.Instance.RaiseRequestEngagementComplete(decisionPoint, response);
             return true;
         }
 

@@ -78,6 +78,7 @@ namespace TabTale.Plugins.PSDK
         protected override void OnDropped()
         {
             EngineHost.Updated -= RunQueued;
+            PsdkAnalytics.ServedGroup = null;
         }
 
         private void RunQueued()
