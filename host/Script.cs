@@ -238,10 +238,11 @@ namespace Host
             }
         }
 
+        // A public method, as a button's onClick can only name one.
         private static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             for (Type t = type; t != null; t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     if (m.Name == name && m.GetParameters().Length == argCount)
                         return m;
             return null;

@@ -56,11 +56,11 @@ namespace Host
         }
 
         /// <summary>
-        /// The debug panel's buttons. It carries no DisableOnRelease, so it acts in the release
-        /// player the engine stand-in plays.
+        /// The debug panel's buttons; DisableOnRelease hides the panel outside a development build.
         /// </summary>
         private static void BuildDebugPanel(Transform at, GameplayUI ui)
         {
+            at.gameObject.AddComponent<DisableOnRelease>();
             Button(at, "godMode", ui.debugGodMode);
             Button(at, "addCoins", ui.debugAddCoins);
             Button(at, "addScore", ui.debugAddScore);

@@ -14,10 +14,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        // A release player.
+        // A release player, unless UNITY_DEVELOPMENT_BUILD=1 makes it a development build.
         public static bool isDebugBuild
         {
-            get { return false; }
+            get { return Environment.GetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD") == "1"; }
         }
 
         public static void Log(object message) { Write(LogType.Log, message); }
