@@ -7,6 +7,7 @@ namespace Host
         // dotnet run --project host < script.txt
         public static void Main(string[] args)
         {
+            Script.Start();
             Script.Run(Console.In);
         }
     }
