@@ -1,32 +1,42 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Host;
-using SausageRun;
-using SausageRun.Data;
-using UnityEngine;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
 {
-    // The README's example script, played through the host as `dotnet run --project host` plays it.
+    // The README's example script, played by the host in a process of its own, as `dotnet run --project host` plays it.
     public class HostTests
     {
         [Fact]
         public void TheExampleEndsInGameOverWithTheBestScoreStored()
         {
-            World.Fresh();
-            StringWriter output = new StringWriter();
-            using (StreamReader script = new StreamReader(Example()))
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
             {
-                Script.Run(script, output);
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            start.Environment["UNITY_PERSISTENT_DATA_PATH"] = World.Fresh();
+            string output;
+            using (Process host = Process.Start(start))
+            {
+                host.StandardInput.Write(File.ReadAllText(Example()) + "print prefs\n");
+                host.StandardInput.Close();
+                output = host.StandardOutput.ReadToEnd();
+                host.WaitForExit();
+                Assert.Equal(0, host.ExitCode);
             }
 
-            Assert.Equal(UIState.EndlessGameOver, GameplayUI.Instance.uiState);
-            Assert.Equal(GameState.MainMenu, GameplayUI.Instance.CurrentState);
-            Assert.False(Player.Instance.isAlive);
-            Assert.True(UserState.bestScore > 0);
-            Assert.Equal(Mathf.RoundToInt(UserState.score), PlayerPrefs.GetInt(StringHelper.bestScore));
-            Assert.Contains("state: MainMenu ui EndlessGameOver", output.ToString());
+            string last = output.Substring(output.LastIndexOf("> print", StringComparison.Ordinal));
+            Assert.Contains("state: MainMenu ui EndlessGameOver", last);
+            Assert.Contains("player: ", last);
+            Assert.Contains(" dead ", last);
+            Match best = Regex.Match(last, @"pref bestScore = (\d+)");
+            Assert.True(best.Success && int.Parse(best.Groups[1].Value) > 0);
+            Assert.DoesNotContain("Exception", output);
         }
 
         // host/example.txt, found from this source file's place in the tree.
