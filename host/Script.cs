@@ -14,7 +14,7 @@ namespace Host
 {
     // A typed script, one command a line:
     //   start                         start the app: load scene 0 (the splash)
-    //   tap Component.method [args]   call a handler of an active component (what a button calls), then a frame
+    //   tap Component.method [args]   call a public handler of an active component (what a button calls), then a frame
     //   click Type [index|name]       click an active object that takes pointer clicks (Button, Toggle, LevelButton, frames), then a frame
     //   hold | release                press or lift a finger at the screen's centre, then a frame
     //   wait N                        run N seconds of game time
