@@ -12,11 +12,14 @@ namespace DarkTonic.CoreGameKit
     {
         private static readonly Dictionary<Transform, List<Transform>> pools = new Dictionary<Transform, List<Transform>>();
         private static readonly Dictionary<Transform, string> categories = new Dictionary<Transform, string>();
-        private static bool hooked;
+
+        static PoolBoss()
+        {
+            EngineHost.Resetting += OnResetting;
+        }
 
         public static void SetCategory(Transform prefab, string category)
         {
-            Hook();
             categories[prefab] = category;
         }
 
@@ -57,7 +60,6 @@ namespace DarkTonic.CoreGameKit
 
         private static Transform Spawn(Transform prefab, Vector3 position, Quaternion rotation, Transform parent)
         {
-            Hook();
             List<Transform> pool;
             if (!pools.TryGetValue(prefab, out pool))
             {
@@ -80,22 +82,10 @@ namespace DarkTonic.CoreGameKit
             return clone;
         }
 
-        private static void Hook()
-        {
-            if (hooked)
-            {
-                return;
-            }
-            hooked = true;
-            EngineHost.Resetting += OnResetting;
-        }
-
         private static void OnResetting()
         {
             pools.Clear();
             categories.Clear();
-            hooked = false;
-            EngineHost.Resetting -= OnResetting;
         }
     }
 }

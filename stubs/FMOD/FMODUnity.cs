@@ -30,7 +30,11 @@ namespace FMODUnity
     {
         private static readonly Dictionary<string, Volume> vcas = new Dictionary<string, Volume>();
         private static readonly Dictionary<string, Volume> buses = new Dictionary<string, Volume>();
-        private static bool hooked;
+
+        static RuntimeManager()
+        {
+            EngineHost.Resetting += OnResetting;
+        }
 
         public static EventInstance CreateInstance(string path)
         {
@@ -56,7 +60,6 @@ namespace FMODUnity
 
         private static Volume Find(Dictionary<string, Volume> volumes, string path)
         {
-            Hook();
             Volume volume;
             if (!volumes.TryGetValue(path, out volume))
             {
@@ -66,22 +69,10 @@ namespace FMODUnity
             return volume;
         }
 
-        private static void Hook()
-        {
-            if (hooked)
-            {
-                return;
-            }
-            hooked = true;
-            EngineHost.Resetting += OnResetting;
-        }
-
         private static void OnResetting()
         {
             vcas.Clear();
             buses.Clear();
-            hooked = false;
-            EngineHost.Resetting -= OnResetting;
         }
     }
 }
