@@ -25,6 +25,7 @@ namespace Host
     //   abtest GROUP                  the A/B test server answers with GROUP (e.g. force_online_on_notifications_on)
     //   print [prefs]                 the state: scene and what parts add (AddPrinter); with prefs the PlayerPrefs too
     //   # comment, blank lines        ignored
+    // The app quits at the script's end or when the game calls Application.Quit; no command is read after that.
     public static partial class Script
     {
         private static List<Action<TextWriter>> printers;
@@ -57,7 +58,7 @@ namespace Host
         public static void Run(TextReader input, TextWriter output)
         {
             string line;
-            while ((line = input.ReadLine()) != null)
+            while (!EngineHost.HasQuit && (line = input.ReadLine()) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
@@ -73,6 +74,8 @@ namespace Host
                     Debug.LogException(e);
                 }
             }
+            // The script's end, like Application.Quit, quits the app: its settings are saved.
+            EngineHost.Quit();
         }
 
         private static void Command(string line, TextWriter output)

@@ -6,6 +6,10 @@ namespace UnityEngine
     public static class EngineHost
     {
         private static float fixedAccumulator;
+        internal static bool quitRequested;
+
+        // The app has quit: no more frames run.
+        public static bool HasQuit { get; private set; }
 
         public static event Action FixedStepped;
         public static event Action Updated;
@@ -15,6 +19,8 @@ namespace UnityEngine
         // One frame in Unity's order: fixed steps, Update, coroutines, LateUpdate, end of frame.
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            if (HasQuit)
+                return;
             Time.unscaledDeltaTime = deltaTime;
             Time.frameDelta = deltaTime * Time.timeScale;
             Time.time += Time.frameDelta;
@@ -54,13 +60,15 @@ namespace UnityEngine
             World.ProcessDestroys();
             Invokes.Run();
             SceneManagement.SceneManager.ProcessLoad();
+            if (quitRequested)
+                Quit();
         }
 
         // Frames of 1/60 s until that much game time has passed (real time while the game is paused).
         public static void RunSeconds(float seconds)
         {
             float elapsed = 0f;
-            while (elapsed < seconds - 1e-4f)
+            while (elapsed < seconds - 1e-4f && !HasQuit)
             {
                 Frame();
                 elapsed += Time.timeScale > 0f ? Time.frameDelta : Time.unscaledDeltaTime;
@@ -79,6 +87,8 @@ namespace UnityEngine
             Resources.Reset();
             SceneManagement.SceneManager.Reset();
             fixedAccumulator = 0f;
+            quitRequested = false;
+            HasQuit = false;
             Raise(Resetting);
         }
 
@@ -91,6 +101,19 @@ namespace UnityEngine
             foreach (MonoBehaviour b in World.Behaviours())
                 if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
                     Messages.Send(b, "OnApplicationFocus", !paused);
+        }
+
+        // The app quits (Application.Quit, or the end of the host's script): OnApplicationQuit to every
+        // behaviour of an active object, then PlayerPrefs are written to their file; once only.
+        public static void Quit()
+        {
+            if (HasQuit)
+                return;
+            HasQuit = true;
+            foreach (MonoBehaviour b in World.Behaviours())
+                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
+                    Messages.Send(b, "OnApplicationQuit");
+            PlayerPrefs.Save();
         }
 
         private static void Raise(Action a)

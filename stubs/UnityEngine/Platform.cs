@@ -43,9 +43,11 @@ namespace UnityEngine
             Console.WriteLine("Application.OpenURL: " + url);
         }
 
+        // The app closes at the end of this frame (EngineHost.Quit), as in Unity.
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
+            EngineHost.quitRequested = true;
         }
 
         [ModuleInitializer]
