@@ -2,7 +2,8 @@ using SausageRun;
 using UnityEngine;
 
 /// <summary>
-/// A dialog: openWindow shows its object and takes the back button, closeWindow hides it again.
+/// A dialog: openWindow shows its object, closeWindow hides it again; it takes the back button while
+/// its object is enabled, however it was opened.
 /// A CanvasGroup on the object, if any, shows at targetAlpha once the open delay has passed.
 /// </summary>
 public class BaseWindow : BaseBehavior, IBackButtonHandler
@@ -22,10 +23,6 @@ public class BaseWindow : BaseBehavior, IBackButtonHandler
 
     public virtual void openWindow(float delay)
     {
-        if (!Visible)
-        {
-            BackButtonService.Register(this);
-        }
         Visible = true;
         IsOpen = false;
         _opening = true;
@@ -36,14 +33,20 @@ public class BaseWindow : BaseBehavior, IBackButtonHandler
 
     public virtual void closeWindow()
     {
-        if (Visible)
-        {
-            BackButtonService.Unregister(this);
-        }
         Visible = false;
         IsOpen = false;
         _opening = false;
         gameObject.SetActive(false);
+    }
+
+    private void OnEnable()
+    {
+        BackButtonService.Register(this);
+    }
+
+    private void OnDisable()
+    {
+        BackButtonService.Unregister(this);
     }
 
     public virtual bool HandleBackButton()

@@ -240,6 +240,19 @@ namespace Tests
         }
 
         [Fact]
+        public void BackClosesTheLevelSelectAndLeavesTheMainMenu()
+        {
+            GameplayUI ui = Scene();
+            ui.OpenLevelsPanel();
+            EngineHost.RunSeconds(0.6f);
+            Input.PressKey(KeyCode.Escape);
+            EngineHost.RunSeconds(1f);
+            Assert.False(ui.ui.levelSelectionPanel.gameObject.activeSelf);
+            Assert.False(EngineHost.HasQuit);
+            Assert.Equal(GameState.MainMenu, ui.CurrentState);
+        }
+
+        [Fact]
         public void AWonLevelOffersTheNextOne()
         {
             GameplayUI ui = Scene();
