@@ -17,7 +17,7 @@ namespace Host
     //   tap Component.method [args]   call a public handler of an active component (what a button calls), then a frame
     //   click Type [index|name]       click an active object that takes pointer clicks (Button, Toggle, LevelButton, frames), then a frame
     //   hold | release                press or lift a finger at the screen's centre, then a frame
-    //   wait N                        run N seconds of game time
+    //   wait N                        run N seconds of game time; in the background, N seconds away (no frames)
     //   back                          press the Back key (Escape), then two frames
     //   background | foreground       send the app to the background or bring it back, then a frame
     //   net on|off|wifi|cellular      set the network reachability, then a frame

@@ -42,6 +42,7 @@ namespace Host
             Shown(windows, ui.hud.InterstitialTap, "interstitialTap");
             Shown(windows, ui.mainMenu.trialButton, "trialOffer");
             Shown(windows, ui.ui.loadingIndicator, "loading");
+            Shown(windows, ui.ui.settings.privacySettingsObj, "privacySettings");
             LocalNotificationsHandler notifications = UnityEngine.Object.FindObjectOfType<LocalNotificationsHandler>();
             if (notifications != null && notifications.callbackPopup.activeInHierarchy)
                 windows.Add("notification \"" + notifications.callbackTitle.text + "\"");

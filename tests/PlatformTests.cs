@@ -194,6 +194,50 @@ namespace Tests
         }
 
         [Fact]
+        public void ANewPlayerIsAskedForConsentOnce()
+        {
+            World.Fresh();
+            GameplayUI ui = Start();
+            ConsentPopup consent = UnityEngine.Object.FindObjectOfType<ConsentPopup>();
+            Assert.True(consent.popupObj.activeSelf);
+
+            consent.OnClickDecline();
+            ui.openSettings();
+            Assert.False(consent.popupObj.activeSelf);
+            Assert.True(ui.ui.settings.privacySettingsObj.activeSelf);
+
+            // The next start on the same device.
+            EngineHost.Reset();
+            Start();
+            Assert.False(UnityEngine.Object.FindObjectOfType<ConsentPopup>().popupObj.activeSelf);
+        }
+
+        [Fact]
+        public void AReturnAfterAnHourThroughTheEasterReminderRestartsIntoTheRewardSkin()
+        {
+            World.Fresh();
+            PlayerPrefs.SetString("force_online_and_notifications_state", "Included");
+            PlayerPrefs.SetString("force_online_and_notifications_group", "force_online_off_notifications_on");
+            try
+            {
+                GameplayUI ui = Start();
+                EngineHost.SetApplicationPause(true);
+                EngineHost.RunSeconds(61 * 60);
+                Assert.True(NotificationManager.Open(LocalNotificationsManager.instance.GetLocalNotificationDefine("EasterEggSkinNotif").notifID));
+                EngineHost.SetApplicationPause(false);
+                EngineHost.RunSeconds(1f);
+
+                Assert.NotSame(ui, GameplayUI.Instance);
+                Assert.Equal(GameState.MainMenu, GameplayUI.Instance.CurrentState);
+                Assert.True(GameplayUI.Instance.ui.AchievementUnlocked.gameObject.activeSelf);
+            }
+            finally
+            {
+                ForceOnline_And_NotificationsConfig.ParseTestResult("force_online_off_notifications_off");
+            }
+        }
+
+        [Fact]
         public void SwitchingLanguageChangesAText()
         {
             World.Fresh();

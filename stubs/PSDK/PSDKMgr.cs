@@ -1,4 +1,6 @@
 // Stand-in for the PSDK ads/analytics SDK (TabTale.Plugins.PSDK): the manager that is set up once and hands out the services.
+using UnityEngine;
+
 namespace TabTale.Plugins.PSDK
 {
     /// <summary>
@@ -18,7 +20,8 @@ namespace TabTale.Plugins.PSDK
 
         /// <summary>
         /// Always succeeds: onPsdkReady follows on the next frame, with the cold start's resume
-        /// state (a restart of the app). A later Setup keeps the services and their state.
+        /// state (a restart of the app) and, while the player has not answered the consent form,
+        /// the request for it. A later Setup keeps the services and their state.
         /// </summary>
         public bool Setup(string configJson, string language)
         {
@@ -28,6 +31,10 @@ namespace TabTale.Plugins.PSDK
             }
             PsdkEventSystem.Instance.RaisePsdkReady();
             PsdkEventSystem.Instance.RaiseResume(appLifeCycle.OnResume());
+            if (!consent.Consent.HasValue)
+            {
+                PsdkEventSystem.Instance.RaiseConsentFormReady(ConsentFormType.ANY);
+            }
             return true;
         }
 
@@ -40,6 +47,15 @@ namespace TabTale.Plugins.PSDK
             consent = new PsdkConsentService();
             appLifeCycle = new PsdkAppLifeCycleManager();
             nativeCampaign = new PsdkNativeCampaign();
+            EngineHost.ApplicationPaused += appLifeCycle.OnApplicationPause;
+        }
+
+        protected override void OnDropped()
+        {
+            if (appLifeCycle != null)
+            {
+                EngineHost.ApplicationPaused -= appLifeCycle.OnApplicationPause;
+            }
         }
 
         public void AppIsReady()

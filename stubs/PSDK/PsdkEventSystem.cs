@@ -7,7 +7,9 @@ namespace TabTale.Plugins.PSDK
 {
     public enum AppLifeCycleResumeState
     {
-        ALCRS_RESTART_APP
+        ALCRS_RESTART_APP,
+        ALCRS_NEW_SESSION,
+        ALCRS_RESUME
     }
 
     public enum ConsentFormType
@@ -108,6 +110,11 @@ namespace TabTale.Plugins.PSDK
         internal void RaiseResume(AppLifeCycleResumeState state)
         {
             Later(() => onResumeEvent?.Invoke(state));
+        }
+
+        internal void RaiseConsentFormReady(ConsentFormType formType)
+        {
+            Later(() => OnRemoteConsentModeReadyEvent?.Invoke(formType));
         }
 
         /// <summary>

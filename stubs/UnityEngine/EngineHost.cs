@@ -11,6 +11,10 @@ namespace UnityEngine
         public static event Action Updated;
         public static event Action LateUpdated;
         public static event Action Resetting;
+        public static event Action<bool> ApplicationPaused;
+
+        // In the background (SetApplicationPause(true)) until the app is brought back.
+        public static bool InBackground { get; private set; }
 
         // One frame in Unity's order: fixed steps, Update, coroutines, LateUpdate, end of frame.
         public static void Frame(float deltaTime = 1f / 60f)
@@ -57,8 +61,14 @@ namespace UnityEngine
         }
 
         // Frames of 1/60 s until that much game time has passed (real time while the game is paused).
+        // In the background no frames run, as on the phone: only the real-time clock moves on.
         public static void RunSeconds(float seconds)
         {
+            if (InBackground)
+            {
+                Time.realtimeSinceStartup += seconds;
+                return;
+            }
             float elapsed = 0f;
             while (elapsed < seconds - 1e-4f)
             {
@@ -79,18 +89,22 @@ namespace UnityEngine
             Resources.Reset();
             SceneManagement.SceneManager.Reset();
             fixedAccumulator = 0f;
+            InBackground = false;
             Raise(Resetting);
         }
 
-        // OnApplicationPause and OnApplicationFocus to every behaviour of an active object.
+        // OnApplicationPause and OnApplicationFocus to every behaviour of an active object, then ApplicationPaused.
         public static void SetApplicationPause(bool paused)
         {
+            InBackground = paused;
             foreach (MonoBehaviour b in World.Behaviours())
                 if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
                     Messages.Send(b, "OnApplicationPause", paused);
             foreach (MonoBehaviour b in World.Behaviours())
                 if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
                     Messages.Send(b, "OnApplicationFocus", !paused);
+            if (ApplicationPaused != null)
+                ApplicationPaused(paused);
         }
 
         private static void Raise(Action a)

@@ -23,7 +23,8 @@ namespace SausageRun.LocalNotifications
         /// </summary>
         private const string OpenedCountKey = "localNotificationCount";
 
-        private string _pendingCallback = string.Empty;
+        // Static, as the app was opened through the notification: a restart that rebuilds the scene still reads it.
+        private static string _pendingCallback = string.Empty;
         private bool _registered;
 
         private void Awake()
