@@ -344,7 +344,7 @@ public class Player : Singleton<Player>
 
         if (type == ItemType.Coin || type == ItemType.CoinSpecial)
         {
-            int value = ConfigManager.getCoin(type).value;
+            int value = ConfigManager.getCoin(type).value * PiggyBankManager.Multiplier;
             localCoins += value;
             Singleton<ParticleManager>.Instance.playCoinCollect(position);
             // getMultipleCoins adds a coin at a time and only for more than one.

@@ -1,6 +1,7 @@
 using Host;
 using SausageRun;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Tests
@@ -87,6 +88,24 @@ namespace Tests
             Assert.True(Player.Instance.isAlive);
             Assert.Equal(1, Player.Instance.localCoins);
             Assert.Equal(coins + 1, UserState.coins);
+        }
+
+        [Fact]
+        public void ABoughtPiggyBankDoublesTheCoinsPickedUp()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            StandInStore.PayForTests = true;
+            PiggyBankManager.Instance.Purchase();
+            EngineHost.Frame();
+            GameManager.Instance.obstacleTest = ObstacleType.Guillotine;
+            GameManager.Instance.modifierTest = ItemType.Coin;
+            int coins = UserState.coins;
+            ui.PlaySurvivalClicked();
+
+            EngineHost.RunSeconds(1.6f);
+
+            Assert.Equal(2, Player.Instance.localCoins);
+            Assert.Equal(coins + 2, UserState.coins);
         }
 
         [Fact]
