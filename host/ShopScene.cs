@@ -49,7 +49,7 @@ namespace Host
                 frame.selected = Selected;
                 frame.unselected = Unselected;
                 frame.buyButton.gameObject.AddComponent<Button>().onClick.AddListener(frame.buy);
-                frame.equipButton.AddComponent<Button>().onClick.AddListener(frame.equip);
+                frame.equipButton.AddComponent<Button>().onClick.AddListener(() => frame.OnPointerClick(null));
                 sausageShop.SausageList.Add(frame);
             }
 

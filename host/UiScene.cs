@@ -185,7 +185,7 @@ namespace Host
             piggy.Popup = Add<PiggyBankPopup>(at, "PiggyBankPopup", false);
             piggy.MenuButtonShowTarget = GameSettings.Instance.PiggyBankSettings.menuButtonShowTarget;
             Fill(piggy, piggy.transform);
-            piggy.MenuButton.AddComponent<Button>().onClick.AddListener(piggy.Popup.Show);
+            piggy.MenuButton.AddComponent<Button>().onClick.AddListener(piggy.OpenPopupFromButton);
             ui.gameOver.achievementButton.AddComponent<Button>().onClick.AddListener(ui.hud.AchievementsPopup.Show);
 
             Add<LocalNotificationsManager>(at, "LocalNotificationsManager");

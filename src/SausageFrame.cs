@@ -136,6 +136,7 @@ public class SausageFrame : BaseBehavior, IPointerClickHandler {
 #region IPointerClickHandler implementation
     public void OnPointerClick(PointerEventData eventData) {
         if (!_isEquipped && _isAvailable) {
+            LogDNA.ReportSausageEquipped(type.ToString(), true);
             equip();
         } else if (!_isEquipped && !_isAvailable) {
             buy();

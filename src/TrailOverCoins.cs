@@ -49,6 +49,7 @@ public class TrailOverCoins : BaseWindow {
 			
 	     skinName.text = skin.Name.GetCurrent();
 	     price.text = string.Format(StringHelper.simple, skin.SkinPrice);
+	     LogDNA.skinBundleEntered(type);
 	     openWindow();
     }
 
@@ -86,6 +87,7 @@ public class TrailOverCoins : BaseWindow {
     public void buy() {
         if (type != SkinType.None) {
             var skin = SkinData.Instance.GetInfo(type);
+            LogDNA.coinItemClicked(type.ToString(), skin.SkinPrice);
             if (skin.SkinPrice <= UserState.coins) {
                 UserState.coins -= skin.SkinPrice;
                 ItemManager.unlock(type);

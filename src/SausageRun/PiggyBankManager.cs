@@ -35,6 +35,7 @@ public class PiggyBankManager : MonoBehaviour
     public static void HideMenuButton() { Instance.ChangeMenuButton(Instance.MenuButtonHideTarget); }
     public static void ShowIndicator() { Instance.ChangeIndicator(Vector3.one); }
     public static void HideIndicator() { Instance.ChangeIndicator(Vector3.zero); }
+    public void OpenPopupFromButton() { LogDNA.piggyBankPopupEnteredFromButton(); Popup.Show(); }
     public void AttemptShowButton()
     {
         if(CheckValidGameState() && !PowerUpEnabled)

@@ -47,6 +47,7 @@ namespace SausageRun.UI
         public void buy()
         {
             int cost = Cost;
+            LogDNA.coinItemClicked(_sausage != SausageType.None ? _sausage.ToString() : _skin.ToString(), cost);
             closeWindow();
             if (!UserState.CanAfford(cost))
             {
@@ -59,6 +60,7 @@ namespace SausageRun.UI
             {
                 ItemManager.unlock(_sausage);
                 LogDNA.transactionBoughtSausage(_sausage, cost);
+                LogDNA.ReportSausageEquipped(_sausage.ToString(), false);
                 SausageShop.Instance.FindFrame(_sausage).equip();
             }
             else
