@@ -33,7 +33,7 @@ namespace Host
                 frame.selected = Selected;
                 frame.unselected = Unselected;
                 frame.buyButton.gameObject.AddComponent<Button>().onClick.AddListener(frame.buy);
-                frame.equipButton.AddComponent<Button>().onClick.AddListener(frame.equip);
+                frame.equipButton.AddComponent<Button>().onClick.AddListener(() => frame.OnPointerClick(null));
                 skinShop.SkinList.Add(frame);
             }
 
@@ -64,7 +64,7 @@ namespace Host
                 frame.type = type;
                 frame.selected = Selected;
                 frame.unselected = Unselected;
-                frame.equipButton.AddComponent<Button>().onClick.AddListener(frame.equip);
+                frame.equipButton.AddComponent<Button>().onClick.AddListener(() => frame.OnPointerClick(null));
                 themeShop.ThemeList.Add(frame);
             }
             themeShop.CloseTouchArea.AddComponent<Button>().onClick.AddListener(themeShop.Hide);
