@@ -90,7 +90,7 @@ namespace Host
             theme.gameObject.AddComponent<ThemeTestButton>();
             Button language = Button(at, "language", null);
             UiScene.Child(language.transform, "Text").AddComponent<Text>();
-            language.gameObject.AddComponent<DebugLanguageButton>();
+            ui.languageButton = language.gameObject.AddComponent<DebugLanguageButton>();
         }
 
         private static Button Button(Transform parent, string name, UnityAction click)

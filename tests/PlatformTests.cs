@@ -198,24 +198,32 @@ namespace Tests
         {
             World.Fresh();
             Application.systemLanguage = SystemLanguage.Japanese;
-            GameplayUI ui = Start();
-            Assert.Equal(LanguageType.Japanese, ui.Language);
-            TextDisplayPack best = ui.hud.bestScoreText.GetComponent<TextDisplayPack>();
-            Text japanese = best.GetCurrent();
-            Assert.Equal(LanguageType.Japanese, japanese.GetComponent<TextDisplay>().Language);
-            Assert.Equal("BEST 0", japanese.text);
+            Environment.SetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD", "1");
+            try
+            {
+                GameplayUI ui = Start();
+                Assert.Equal(LanguageType.Japanese, ui.Language);
+                TextDisplayPack best = ui.hud.bestScoreText.GetComponent<TextDisplayPack>();
+                Text japanese = best.GetCurrent();
+                Assert.Equal(LanguageType.Japanese, japanese.GetComponent<TextDisplay>().Language);
+                Assert.Equal("ベスト 0", japanese.text);
 
-            // What the debug panel's language button does.
-            ui.Language = LanguageType.Korean;
-            ui.GetComponent<LanguageManager>().ActivateLanguage(LanguageType.Korean);
-            UserState.bestScore = 12;
-            EngineHost.Frame();
+                // The debug panel's language button.
+                ui.languageButton.GetComponent<Button>().onClick.Invoke();
+                UserState.bestScore = 12;
+                EngineHost.Frame();
 
-            Text korean = best.GetCurrent();
-            Assert.Equal(LanguageType.Korean, korean.GetComponent<TextDisplay>().Language);
-            Assert.Equal("BEST 12", korean.text);
-            Assert.False(japanese.enabled);
-            Assert.False(japanese.gameObject.activeSelf);
+                Assert.Equal(LanguageType.Korean, ui.Language);
+                Text korean = best.GetCurrent();
+                Assert.Equal(LanguageType.Korean, korean.GetComponent<TextDisplay>().Language);
+                Assert.Equal("최고 12", korean.text);
+                Assert.False(japanese.enabled);
+                Assert.False(japanese.gameObject.activeSelf);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_DEVELOPMENT_BUILD", null);
+            }
         }
     }
 }

@@ -97,6 +97,8 @@ namespace SausageRun
 
         public SausageShop sausageShop;
 
+        public DebugLanguageButton languageButton;
+
         public RewardedVideoType RewardedVideoType;
 
         public bool TimedPopupActive;
@@ -1082,6 +1084,7 @@ namespace SausageRun
             this.skinShop.Initialize();
             this.sausageShop.Initialize();
             this.themeShop.Initialize();
+            this.languageButton.Initialize();
             Singleton<Player>.Instance.resetColor();
             WaitingForTest = CurrentTestData != null;
             if (WaitingForTest)
