@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using SausageRun;
+using SausageRun.Runtime;
 using SausageRun.ShopComponents;
 using SausageRun.UI;
 using UnityEngine;
 
 namespace Host
 {
-    // The game's state for `print`: screens, score, coins, player, level, items and open windows.
+    // The game's state for `print`: screens, score, coins, player, level, items, open windows and the sausage shop's names.
     public static partial class Script
     {
         private static readonly bool gameState = AddPrinter(PrintGame);
@@ -50,6 +51,11 @@ namespace Host
                 w.WriteLine("warning: " + ui.ui.warningDialog.message.text);
             foreach (AchievementButton row in UnityEngine.Object.FindObjectsOfType<AchievementButton>())
                 w.WriteLine("achievement " + row.name + ": " + row.AchievementTextDisplay.text + " " + row.CounterText.text);
+            List<string> sausages = new List<string>();
+            foreach (SausageFrame frame in UnityEngine.Object.FindObjectsOfType<SausageFrame>())
+                sausages.Add(frame.nameText.GetComponent<TextDisplayPack>().GetCurrent().text);
+            if (sausages.Count > 0)
+                w.WriteLine("sausages: " + string.Join(", ", sausages) + " selected " + ui.sausageShop.SelectedText.text);
             w.WriteLine("settings: sound " + On(AudioManager.isSoundEnabled) + " music " + On(AudioManager.isMusicEnabled)
                 + " vibrate " + On(UserState.isVibrateEnabled) + " tutorial " + On(UserState.isTutorialEnabled));
             w.WriteLine("net: " + Application.internetReachability);

@@ -202,7 +202,7 @@ public static class StringHelper
 
     public static string GetSausageName(SausageType type)
     {
-        return type.ToString();
+        return SausageData.Instance.GetInfo(type).DisplayName.GetCurrent();
     }
 
     /// <summary>

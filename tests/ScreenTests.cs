@@ -1,7 +1,10 @@
 using Host;
 using SausageRun;
 using SausageRun.Data;
+using SausageRun.Runtime;
+using SausageRun.ShopComponents;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -263,6 +266,18 @@ namespace Tests
             Assert.Equal(2, GameManager.Instance.CurrentLevel);
             Assert.Equal(GameState.InGame, ui.CurrentState);
             Assert.True(Player.Instance.isAlive);
+        }
+
+        [Fact]
+        public void TheSausageShopNamesEachSausageInThePhonesLanguage()
+        {
+            World.Fresh();
+            Application.systemLanguage = SystemLanguage.Japanese;
+            GameplayUI ui = World.Game();
+            ui.mainMenu.SausageShopButton.GetComponent<Button>().onClick.Invoke();
+            EngineHost.Frame();
+            Text name = SausageShop.Instance.FindFrame(SausageType.HoneyBun).nameText.GetComponent<TextDisplayPack>().GetCurrent();
+            Assert.Equal("ハニーバン", name.text);
         }
     }
 }
