@@ -63,8 +63,6 @@ namespace Host
             Rigidbody2D body = root.AddComponent<Rigidbody2D>();
             body.isKinematic = true;
             body.gravityScale = 0f;
-            Box(root, new Vector2(1.5f, 3f), new Vector2(0f, 1.5f), false);
-            root.AddComponent<WalkOnSinkTag>();
             Player player = root.AddComponent<Player>();
             player.rigidbody = body;
             player.model = Child(root, "Model", Vector3.zero);
@@ -88,7 +86,8 @@ namespace Host
 
         /// <summary>
         /// Three bones stacked up the sausage, the outfit pivots on them, the bun, and the
-        /// animators for blisters and ice.
+        /// animators for blisters and ice. Each bone carries a box of the body round it, so the
+        /// sausage is hit where its bent body is; the lowest, the feet, walks on the water.
         /// </summary>
         private static BodyType Body(GameObject model, SausageType type, float height)
         {
@@ -104,6 +103,12 @@ namespace Host
             spine.AddComponent<Joint>();
             head.AddComponent<Joint>();
             body.boneTransform = new Transform[] { root.transform, spine.transform, head.transform };
+            foreach (Transform bone in body.boneTransform)
+            {
+                Box(bone.gameObject, new Vector2(1.5f, 1.5f * height), Vector2.zero, true);
+            }
+            root.tag = "Player";
+            root.AddComponent<WalkOnSinkTag>();
             body.hatPivot = Child(head, "Hat", new Vector3(0f, height, 0f)).AddComponent<BodyPivot>();
             body.headPivot = Child(head, "Face", Vector3.zero).AddComponent<BodyPivot>();
             body.armsPivot = Child(spine, "Arms", Vector3.zero).AddComponent<BodyPivot>();
@@ -334,7 +339,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Slicer and vertical saws: Saw moves the blade's body; the blade harms where it is.
+        /// Slicer and vertical saws: Saw moves the blade's body; the blade harms where it is. The
+        /// Slicer's is a flat knife, which a sausage bent low enough passes under.
         /// </summary>
         private static GameObject Saw(ObstacleType type, string theme)
         {
@@ -345,7 +351,7 @@ namespace Host
             saw.LoopingAudio = go.AddComponent<AudioSource>();
             saw.saw = Child(go, "Blade", Vector3.zero);
             saw.saw.AddComponent<Rigidbody2D>().isKinematic = true;
-            Attack(saw.saw, new Vector2(1.5f, 1.5f), Vector2.zero, true);
+            Attack(saw.saw, new Vector2(1.5f, type == ObstacleType.Slicer ? 0.4f : 1.5f), Vector2.zero, true);
             return parent.gameObject;
         }
 

@@ -27,7 +27,8 @@ namespace Host
                 Vector3 p = player.transform.position;
                 w.WriteLine("player: x " + F(p.x) + " y " + F(p.y) + (player.isAlive ? " alive" : " dead")
                     + (player.IsRunning ? " running" : "") + (player.isGodMode ? " god" : "") + (player.hasArmor ? " bun" : "")
-                    + (player.isFridgeActive ? " fridge" : "") + (player.isScaleActive ? " scaled" : "") + " coins " + player.localCoins);
+                    + (player.isFridgeActive ? " fridge" : "") + (player.isScaleActive ? " scaled" : "") + " coins " + player.localCoins
+                    + " lean " + F(player.Lean));
             }
             GameManager game = GameManager.Instance;
             if (game != null)

@@ -48,6 +48,11 @@ public class Player : Singleton<Player>
     public Vector3 startPos { get; private set; }
 
     /// <summary>
+    /// The body's lean in degrees, backwards when positive; see bend.
+    /// </summary>
+    public float Lean { get; private set; }
+
+    /// <summary>
     /// The walking height; Sink puts the player back on it when the water lets go.
     /// </summary>
     public float OriginalY
@@ -74,6 +79,10 @@ public class Player : Singleton<Player>
     private float powerUpDuration;
     private float powerUpTimer;
     private ParticleSystem freezeParticles;
+    private float leanVelocity;
+    private float lastSpeed;
+    private ObstacleAttack bunBreaker;
+    private int bunBreakerContacts;
 
     private float Speed
     {
@@ -144,6 +153,33 @@ public class Player : Singleton<Player>
         if (!WinSequenceActive)
         {
             UserState.score += distance / ConfigManager.config.distancePerScore;
+        }
+        bend(Speed);
+    }
+
+    /// <summary>
+    /// The body leans against its change of speed, back as it speeds up and forward as it slows
+    /// down: the change pushes the lean at InnertiaAcceleration degrees a second per unit of
+    /// speed. It bends at BendingVelocity at most and up to MaxBending; AngularDragK slows the
+    /// bending, RestitutionK springs it back and AngleDecay lets it fade, so it comes upright
+    /// again. The body bends at its first joint and the bones above follow straight along the
+    /// lean.
+    /// </summary>
+    private void bend(float speed)
+    {
+        Bending bending = character.bending;
+        float deltaTime = Time.deltaTime;
+        leanVelocity += (speed - lastSpeed) * bending.innertiaAcceleration;
+        lastSpeed = speed;
+        leanVelocity -= (Lean * bending.restitutionK + leanVelocity * bending.angularDragK) * deltaTime;
+        Lean += Mathf.Clamp(leanVelocity, -bending.bendingVelocity, bending.bendingVelocity) * deltaTime;
+        Lean = Mathf.Clamp(Lean - Lean * bending.angleDecay * deltaTime, -bending.maxBending, bending.maxBending);
+
+        // Scaled as the player is, since the bone distances were taken at scale 1.
+        Vector3 direction = Quaternion.AngleAxis(Lean, Vector3.forward) * Vector3.up * transform.localScale.y;
+        for (int i = 1; i < CurrentBody.boneTransform.Length; i++)
+        {
+            CurrentBody.updateBone(i, i == 1 ? Lean : 0f, direction);
         }
     }
 
@@ -299,9 +335,13 @@ public class Player : Singleton<Player>
         UserState.score += score;
     }
 
+    /// <summary>
+    /// Each bone's collider reports its own touches, so an item one of them took is gone for the
+    /// others.
+    /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!isAlive)
+        if (!isAlive || !other.gameObject.activeInHierarchy)
         {
             return;
         }
@@ -320,6 +360,14 @@ public class Player : Singleton<Player>
         if (other.GetComponent<DrownTag>() != null && !isGodMode)
         {
             die(other.GetComponentInParent<ObstacleParent>().type, DeathType.Drown, null);
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D other)
+    {
+        if (bunBreaker != null && other.GetComponent<ObstacleAttack>() == bunBreaker && --bunBreakerContacts == 0)
+        {
+            bunBreaker = null;
         }
     }
 
@@ -426,10 +474,15 @@ public class Player : Singleton<Player>
 
     /// <summary>
     /// A strike: god mode and the sausage's immunities ignore it, armour takes it, otherwise the
-    /// player dies of it.
+    /// player dies of it. The strike the bun took harms no other bone until it has left them all.
     /// </summary>
     private void hit(ObstacleAttack attack)
     {
+        if (attack == bunBreaker)
+        {
+            bunBreakerContacts++;
+            return;
+        }
         if (isGodMode)
         {
             return;
@@ -446,6 +499,8 @@ public class Player : Singleton<Player>
         }
         if (hasArmor)
         {
+            bunBreaker = attack;
+            bunBreakerContacts = 1;
             hasArmor = false;
             showBun(false);
             Singleton<ParticleManager>.Instance.playShieldDestroy(transform.position);
@@ -560,10 +615,14 @@ public class Player : Singleton<Player>
     }
 
     /// <summary>
-    /// Takes the model back from a hook, and the body whole and upright again.
+    /// Takes the model back from a hook, and the body whole, upright and at rest again.
     /// </summary>
     private void restoreBody()
     {
+        Lean = 0f;
+        leanVelocity = 0f;
+        lastSpeed = 0f;
+        bunBreaker = null;
         rigidbody.isKinematic = true;
         model.transform.parent = transform;
         model.transform.localPosition = Vector3.zero;

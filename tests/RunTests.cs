@@ -73,6 +73,41 @@ namespace Tests
         }
 
         [Fact]
+        public void ASausageBentFlatBySpeedingUpPassesASlicerAndOneStraighteningUpDies()
+        {
+            GameplayUI ui = Scene(SausageType.Smoked);
+            GameManager.Instance.obstacleTest = ObstacleType.Slicer;
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(0.2f);
+            Player player = Player.Instance;
+            World.Hold(true);
+            World.RunUntil(() => player.Lean >= 89f, 1f);
+            Assert.True(player.Lean >= 89f);
+
+            // Held still, bent, in the middle of the nearest blade's sweep for a whole stroke.
+            Saw nearest = null;
+            foreach (Saw saw in Object.FindObjectsOfType<Saw>())
+            {
+                if (nearest == null || saw.transform.position.x < nearest.transform.position.x)
+                {
+                    nearest = saw;
+                }
+            }
+            player.lockMovement = true;
+            player.transform.position = new Vector3(nearest.transform.position.x + 2f, 0f, 0f);
+            EngineHost.RunSeconds(2f);
+            Assert.True(player.isAlive);
+
+            // Running on without a change of speed, it straightens up and the next Slicer kills it.
+            player.lockMovement = false;
+            World.RunUntil(() => !player.isAlive, 5f);
+            World.Hold(false);
+            Assert.False(player.isAlive);
+            Assert.Equal(ObstacleType.Slicer, RunData.Killer);
+            Assert.True(player.Lean < 80f);
+        }
+
+        [Fact]
         public void ACoinOnTheWayAddsACoin()
         {
             GameplayUI ui = Scene(SausageType.Smoked);

@@ -3,8 +3,8 @@ using System.Xml.Serialization;
 namespace SausageRun
 {
     /// <summary>
-    /// One sausage's entry in the XML tuning file: item heights, speed steps and the timings of the
-    /// obstacles it meets, read by type through ConfigManager.getCharacter.
+    /// One sausage's entry in the XML tuning file: item heights, speed steps, how its body bends and the
+    /// timings of the obstacles it meets, read by type through ConfigManager.getCharacter.
     /// </summary>
     [XmlRoot(ElementName="Character")]
     public class Character {
@@ -22,6 +22,9 @@ namespace SausageRun
 
         [XmlElement(ElementName="FastSpeed")]
         public FastSpeed fastSpeed { get; set; }
+
+        [XmlElement(ElementName="Bending")]
+        public Bending bending { get; set; }
 
         [XmlElement(ElementName="Slicer")]
         public Slicer slicer { get; set; }
