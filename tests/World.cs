@@ -24,6 +24,7 @@ namespace Tests
         public static GameplayUI Game()
         {
             UserState.isTutorialEnabled = false;
+            Scenes.Register();
             GameplayUI ui = Scenes.BuildGame();
             EngineHost.RunSeconds(1f);
             return ui;
