@@ -107,12 +107,10 @@ namespace UnityEngine
         public static void SetApplicationPause(bool paused)
         {
             InBackground = paused;
-            foreach (MonoBehaviour b in World.Behaviours())
-                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
-                    Messages.Send(b, "OnApplicationPause", paused);
-            foreach (MonoBehaviour b in World.Behaviours())
-                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
-                    Messages.Send(b, "OnApplicationFocus", !paused);
+            foreach (MonoBehaviour b in ActiveBehaviours())
+                Messages.Send(b, "OnApplicationPause", paused);
+            foreach (MonoBehaviour b in ActiveBehaviours())
+                Messages.Send(b, "OnApplicationFocus", !paused);
             if (ApplicationPaused != null)
                 ApplicationPaused(paused);
         }
@@ -124,10 +122,15 @@ namespace UnityEngine
             if (HasQuit)
                 return;
             HasQuit = true;
-            foreach (MonoBehaviour b in World.Behaviours())
-                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
-                    Messages.Send(b, "OnApplicationQuit");
+            foreach (MonoBehaviour b in ActiveBehaviours())
+                Messages.Send(b, "OnApplicationQuit");
             PlayerPrefs.Save();
+        }
+
+        // The woken behaviours of active objects, which the application's messages reach.
+        private static MonoBehaviour[] ActiveBehaviours()
+        {
+            return Array.FindAll(World.Behaviours(), b => b.awoken && !b.destroyed && b.gameObject.activeInHierarchy);
         }
 
         private static void Raise(Action a)
