@@ -335,13 +335,9 @@ public class Player : Singleton<Player>
         UserState.score += score;
     }
 
-    /// <summary>
-    /// Each bone's collider reports its own touches, so an item one of them took is gone for the
-    /// others.
-    /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!isAlive || !other.gameObject.activeInHierarchy)
+        if (!isAlive)
         {
             return;
         }

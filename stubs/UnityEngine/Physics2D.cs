@@ -181,6 +181,9 @@ namespace UnityEngine
                     if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB))
                         continue;
                     Collider2D a = colliders[i], b = colliders[j];
+                    // One turned off by an earlier message of this step (a coin taken) touches nothing more.
+                    if (!a.isActiveAndEnabled || !b.isActiveAndEnabled)
+                        continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // Contacts between solid colliders need a body that is not kinematic.
                     if (!trigger && (bodyA == null || bodyA.isKinematic) && (bodyB == null || bodyB.isKinematic))
