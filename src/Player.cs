@@ -61,11 +61,12 @@ public class Player : Singleton<Player>
     }
 
     /// <summary>
-    /// Running and not dead, locked or in the win sequence.
+    /// In the run: alive, the game in play and not in the win sequence. A countdown or the
+    /// tutorial's wait for the first touch counts too, though they lock movement.
     /// </summary>
     public bool isActive
     {
-        get { return isAlive && !lockMovement && !WinSequenceActive; }
+        get { return isAlive && !WinSequenceActive && Singleton<GameplayUI>.Instance.CurrentState == GameState.InGame; }
     }
 
     public float _position

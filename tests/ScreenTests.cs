@@ -256,6 +256,40 @@ namespace Tests
         }
 
         [Fact]
+        public void BackOnTheTutorialsFirstStepLeavesItOn()
+        {
+            GameplayUI ui = Scene();
+            UserState.isTutorialEnabled = true;
+            ui.PlaySurvivalClicked();
+            EngineHost.RunSeconds(1f);
+            Input.PressKey(KeyCode.Escape);
+            EngineHost.RunSeconds(0.5f);
+            Assert.False(EngineHost.HasQuit);
+            Assert.False(ui.ui.pausePanel.gameObject.activeSelf);
+
+            World.Hold(true);
+            EngineHost.RunSeconds(0.5f);
+            Assert.True(Player.Instance.IsRunning);
+            Assert.True(UserState.isTutorialEnabled);
+        }
+
+        // Back in the revive's countdown pauses; the countdown stops with it and does not start time under the panel.
+        [Fact]
+        public void BackInTheReviveCountdownPausesTheRun()
+        {
+            GameplayUI ui = Scene();
+            RunAndDie(ui);
+            PlayUntil(ui, () => ui.ui.continueUI.gameObject.activeSelf, 5f);
+            ui.ui.continueUI.revive();
+            World.RunUntil(() => ui.hud.countdown.gameObject.activeSelf, 2f);
+            Input.PressKey(KeyCode.Escape);
+            EngineHost.RunSeconds(3f);
+            Assert.False(EngineHost.HasQuit);
+            Assert.True(ui.ui.pausePanel.gameObject.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+        }
+
+        [Fact]
         public void AWonLevelOffersTheNextOne()
         {
             GameplayUI ui = Scene();

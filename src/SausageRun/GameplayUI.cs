@@ -521,12 +521,7 @@ namespace SausageRun
                 // A running countdown is cancelled and time restored to 1 first. Otherwise the
                 // timeScale check below could skip the pause panel and the countdown would finish
                 // while the app is in the background.
-                if (hud.countdown.gameObject.activeSelf)
-                {
-					GameObjectExtension.SetActiveCustom(hud.countdown.gameObject,false);
-                    Time.timeScale = 1f;
-                    Timing.KillCoroutines(_countdown_handler);
-                }
+                cancelCountdown();
                 if (Time.timeScale > 0f && CurrentState == GameState.InGame)
                 {
                     ui.pausePanel.openWindow();
@@ -766,8 +761,20 @@ namespace SausageRun
             // A timeScale of 0 counts as already paused, and the interstitial tap blocks pausing.
             if (Singleton<Player>.Instance.isAlive && Singleton<Player>.Instance.isActive && !this.hud.InterstitialTap.activeSelf && Time.timeScale > 0f)
             {
+                // Back in a revive's countdown: the pause panel's Resume plays a new one.
+                cancelCountdown();
                 TogglePauseButton(false, false);
                 this.ui.pausePanel.openWindow();
+            }
+        }
+
+        private void cancelCountdown()
+        {
+            if (hud.countdown.gameObject.activeSelf)
+            {
+				GameObjectExtension.SetActiveCustom(hud.countdown.gameObject,false);
+                Time.timeScale = 1f;
+                Timing.KillCoroutines(_countdown_handler);
             }
         }
 
