@@ -67,6 +67,7 @@ namespace SausageRun.UI
             {
                 ItemManager.unlock(_skin);
                 LogDNA.transactionBoughtSkin(_skin, cost);
+                LogDNA.ReportSkinEquipped(_skin.ToString(), false);
                 SkinShop.Instance.FindFrame(_skin).equip();
             }
             SkinShop.Instance.Refresh();
