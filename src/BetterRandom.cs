@@ -17,23 +17,21 @@ public static class BetterRandom{
     /// maximumValue must be greater than or equal to minimumValue.
     public static int between(int minimumValue, int maximumValue)
     {
-        // grab a single random byte
-        byte[] randomNumber = new byte[1];
-        // Only one byte is drawn, so there are at most 256 distinct outcomes whatever the range.
+        // grab four random bytes, so ranges far wider than 256 values are covered
+        byte[] randomNumber = new byte[4];
         _generator.GetBytes(randomNumber);
-        double asciiValueOfRandomCharacter = Convert.ToDouble(randomNumber[0]);
+        double randomValue = BitConverter.ToUInt32(randomNumber, 0);
 
         // We are using Math.Max, and subtracting 0.00000000001,
         // to ensure "multiplier" will always be between 0.0 and .99999999999
         // Otherwise, it's possible for it to be "1", which causes problems in our rounding.
-        double multiplier = Math.Max(0, (asciiValueOfRandomCharacter / 255d) - 0.00000000001d);
+        double multiplier = Math.Max(0, (randomValue / uint.MaxValue) - 0.00000000001d);
 
         // We need to add one to the range, to allow for the rounding done with Math.Floor
         int range = maximumValue - minimumValue + 1;
 
         double randomValueInRange = Math.Floor(multiplier * range);
 
-        // A range wider than 256 values cannot produce every number in it.
         return (int)(minimumValue + randomValueInRange);
     }
 }

@@ -373,11 +373,11 @@ public class BodyType
 
     public void setRagdoll(bool enabled)
     {
-        // Colliders stop being triggers even when ragdoll is turned off, so the body then collides
-        // with the world.
+        // Colliders are solid only while the ragdoll is on; turned off, they stay triggers as in
+        // initialize and reset.
         foreach (var col in colList)
         {
-            col.isTrigger = false;
+            col.isTrigger = !enabled;
         }
         
         for (int i = 0; i < rbList.Length; i++)

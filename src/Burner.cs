@@ -67,6 +67,7 @@ public class Burner : ObstacleBase
         fireParticles.setEmissionState(false);
         isAnimating = false;
         killCoroutines();
+        if (audioLoop != null) audioLoop.release();
     }
 
     void hit()

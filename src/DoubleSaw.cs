@@ -130,7 +130,7 @@ public class DoubleSaw : ObstacleBase
 				break;
 			}
 
-			// When saw01 reaches the bottom (below 1.6) or the top (within 0.1 of size), the
+			// When saw01 reaches the bottom (below 1.6) or the top (within 0.1 of 1.5 + size), the
 			// "switch" parameter is tweened between 0 and 1.
 			if (direction > 0) {
 				if (saw01.transform.localPosition.y < 1.6f) {
@@ -141,7 +141,7 @@ public class DoubleSaw : ObstacleBase
 					end = end == 0 ? 1 : 0;
 				}
 			} else {
-				if (saw01.transform.localPosition.y > size - 0.1f) {
+				if (saw01.transform.localPosition.y > 1.5f + size - 0.1f) {
 					direction = 1;
 					LeanTween.value (saw01.gameObject, setSwitch, start, end, 0.1f).setEaseOutQuad ();
 					start = start == 0 ? 1 : 0;
@@ -246,6 +246,7 @@ public class DoubleSaw : ObstacleBase
         isAnimating2 = false;
 		LeanTween.cancel (saw01.gameObject);
 		LeanTween.cancel (saw02.gameObject);
+		if (audioLoop != null) audioLoop.release ();
 	}
 	
 	void hit01() {

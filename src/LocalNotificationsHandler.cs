@@ -38,7 +38,8 @@ public class LocalNotificationsHandler : MonoBehaviour {
         callbackTitle.text = titleText;
         callbackMessage.text = callBack;
         callbackPopup.SetActive(true);
-        // The popup closes after 5 seconds; each new callback schedules its own close.
+        // The popup closes 5 seconds after the latest callback; an earlier pending close is dropped.
+        CancelInvoke("CloseCallbackPopup");
         Invoke("CloseCallbackPopup", 5);
     }
 

@@ -144,7 +144,7 @@ public class Saw : ObstacleBase
             }
             else
             {
-                if (saw.transform.localPosition.y > size - 0.1f)
+                if (saw.transform.localPosition.y > 1.5f + size - 0.1f)
                 {
                     direction = 1;
                     // 0 -> 1
@@ -256,6 +256,7 @@ public class Saw : ObstacleBase
 
         isAnimating = false;
         LeanTween.cancel(saw.gameObject);
+        if (audioLoop != null) audioLoop.release();
     }
 
     private void setSwitch (float val)

@@ -57,8 +57,9 @@ public class TriplePelican : ObstacleBase
         recoverDuration = Singleton<Player>.Instance.character.doubleGuillotine.recoverDuration;
         cooldown = Singleton<Player>.Instance.character.doubleGuillotine.cooldown;
         size = Singleton<Player>.Instance.character.doubleGuillotine.height;
-        // Seeds the delay before the second part strikes.
+        // Seeds the delays before the second and third parts strike.
         waitTimer = Singleton<Player>.Instance.character.doubleGuillotine.offset;
+        waitTimer2 = waitTimer * 2f;
     }
 
     private void OnDisable()
@@ -70,6 +71,7 @@ public class TriplePelican : ObstacleBase
     {
         RootObj1.kill();
         RootObj2.kill();
+        RootObj3.kill();
         killCoroutines();
     }
 

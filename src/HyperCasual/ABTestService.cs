@@ -97,13 +97,13 @@ namespace HyperCasual
             PsdkEventSystem.Instance.OnRequestEngagementCompleteEvent += ProcessResponse;
             response_incoming = PSDK.analyticsService.RequestEngagement(decisionPoint, state_data);
 
-            // If the request failed or the state changed meanwhile, nothing is awaited and the
-            // player counts as left out.
+            // If the request failed, nothing is awaited and the player counts as left out; a
+            // response that came during the call has already settled the state.
             if (response_incoming && testData.State == "Pending")
             {
                 Debug.Log("===AB Test Service::Waiting For Response");
             }
-            else
+            else if (testData.State == "Pending")
             {
                 HandleNoResponse();
             }

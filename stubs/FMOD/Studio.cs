@@ -14,6 +14,7 @@ namespace FMOD.Studio
         private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         private ATTRIBUTES_3D attributes;
         private bool playing;
+        private bool released;
 
         internal EventInstance(string path)
         {
@@ -22,12 +23,18 @@ namespace FMOD.Studio
 
         public void start()
         {
-            playing = true;
+            playing = !released;
         }
 
         public void stop(STOP_MODE mode)
         {
             playing = false;
+        }
+
+        // Marks the instance to be freed once it stops; a released instance does not start again.
+        public void release()
+        {
+            released = true;
         }
 
         public void setParameterValue(string name, float value)

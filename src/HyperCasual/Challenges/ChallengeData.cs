@@ -191,7 +191,8 @@ namespace HyperCasual.Challenges
                 return false;
             }
 
-            if (goal != other.goal || inRuns != other.inRuns || inRow != other.inRow || steps != other.steps || target != other.target)
+            // The source's goal, runs and steps are compared as CopyChallengeParams stores them.
+            if (goal != (other.goal > 0 ? other.goal : 10) || inRuns != (other.inRuns > 0 ? other.inRuns : 0) || inRow != other.inRow || steps != (other.steps > 0 ? other.steps : 1) || target != other.target)
             {
                 return false;
             }

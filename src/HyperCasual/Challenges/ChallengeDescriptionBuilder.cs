@@ -147,6 +147,8 @@ namespace HyperCasual.Challenges
                 if (powerupLimitText != string.Empty) data.description += " " + powerupLimitText;
                 if (runsText != string.Empty) data.description += " " + runsText;
             }
+            // An empty first part leaves a leading space.
+            data.description = data.description.TrimStart();
             
             Debug.Log("Build description: data.description=" + data.description);
         }

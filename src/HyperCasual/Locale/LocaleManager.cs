@@ -48,6 +48,7 @@ namespace HyperCasual.Locale
             {
                 lanaguage = LanguageType.English;
             }
+            isInitialized = true;
         }
 
         public void Register(LocaleItem item)

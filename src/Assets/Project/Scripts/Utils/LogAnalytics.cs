@@ -151,7 +151,7 @@ namespace Assets.Project.Scripts.Utils
 		private static void tutorial_step(string event_name, TutorialStepState state)
 		{
 			var data = new Dictionary<string, object>();
-			// Any state other than Started is logged as a completed step.
+			// Any state other than Start is logged as a completed step.
 			data.Add("action", state == TutorialStepState.Start ? "step_start" : "step_complete");
 	
 			Send(event_name, data);
