@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using SausageRun;
 using UnityEngine;
@@ -175,6 +176,18 @@ namespace Tests
             Assert.True(GameManager.Instance.LastRunWasWin);
             Assert.True(Player.Instance.WinSequenceActive);
             Assert.Equal(2, GameManager.Instance.ReachedLevel);
+        }
+
+        [Fact]
+        public void PastX420ADoubleObstacleWithItsPoolInUseSpawnsNothing()
+        {
+            Player player = StandUnderGuillotine(Scene(SausageType.Smoked));
+            player.transform.position = new Vector3(500f, 0f, 0f);
+
+            // The theme holds three double burners; the spawns past them find none, and a follow-up is drawn about half the time.
+            for (int i = 0; i < 20; i++)
+                GameManager.Instance.Spawn(ObstacleType.DoubleBurner);
+            Assert.Equal(3, Object.FindObjectsOfType<ObstacleParent>().Count(o => o.type == ObstacleType.DoubleBurner));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Assets.Project.Scripts.Data;
 using Host;
 using MovementEffects;
@@ -196,6 +197,30 @@ namespace Tests
             GameStatistics.UpdateDaysInARow();
             GameStatistics.UpdateDailyRunCount();
             Assert.Equal(2, GameStatistics.GetCurrentDayRun());
+        }
+
+        [Fact]
+        public void TheDailyCountsKeepTheirDayWhenTheDeviceLanguageChanges()
+        {
+            World.Fresh();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                GameStatistics.UpdateDaysInARow();
+                GameStatistics.UpdateDailyRunCount();
+
+                // The next launch, on the same day, with the device in German.
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                GameStatistics.UpdateDaysInARow();
+                GameStatistics.UpdateDailyRunCount();
+                Assert.Equal(2, GameStatistics.GetCurrentDayRun());
+                Assert.Equal(DateTime.Today, GameStatistics.GetLastDate());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -199,7 +199,7 @@ public static void unlock(AchievementType type, float progress, bool ceilToInt)
             }
 
             // Variants are mapped to their base obstacle so that each family sets a single flag.
-            // Obstacle types not listed here never count.
+            // Other obstacle types set their own flag; None has none.
             switch (type)
             {
                 case ObstacleType.InvertedVerticalSaw:
@@ -216,8 +216,10 @@ public static void unlock(AchievementType type, float progress, bool ceilToInt)
                 case ObstacleType.TripleGuillotine:
                     type = ObstacleType.Guillotine;
                     break;
-                default:
+                case ObstacleType.None:
                     return;
+                default:
+                    break;
             }
 
             // rest: all follow the same flow to this point

@@ -40,8 +40,8 @@ namespace SausageRun
 
         private static void load()
         {
-            // Reads the bundled "config" text asset from Resources, not the file saved under
-            // persistentDataPath.
+            // Reads the bundled "config" text asset from Resources; a config saved under
+            // persistentDataPath by an earlier download replaces it when its version is higher.
             TextAsset xmlAsset = Resources.Load("config", typeof(TextAsset)) as TextAsset;
             // The root element must be named "Config" with no namespace, or deserialization fails.
             XmlRootAttribute xRoot = new XmlRootAttribute();
@@ -53,14 +53,23 @@ namespace SausageRun
             {
                 _config = (Config)xs.Deserialize(reader);
             }   
+            if (File.Exists(filePath))
+            {
+                using (TextReader reader = new StreamReader(filePath))
+                {
+                    Config saved = (Config)xs.Deserialize(reader);
+                    if (saved.version > _config.version) _config = saved;
+                }
+            }
         }
 
         private static IEnumerator<float> _loadConfig()
         {
             WWW www = new WWW(externalURL);
-            // Polls until the download reports full progress, yielding once per step; a request
-            // that never completes keeps this loop running.
-            while (www.progress < 1f) { yield return 0f; }
+            // Polls until the download is done, yielding once per step; a failed download
+            // changes nothing.
+            while (!www.isDone) { yield return 0f; }
+            if (!string.IsNullOrEmpty(www.error)) { www.Dispose(); yield break; }
             XmlRootAttribute xRoot = new XmlRootAttribute();
             xRoot.ElementName = "Config";
             xRoot.Namespace = string.Empty;
@@ -77,10 +86,10 @@ namespace SausageRun
             {
                 external = (Config)xs.Deserialize(xmlReader); 
             }
-            // Compares against the loaded config's version, so the config must already be loaded
-            // by the time the download finishes; only a strictly higher version replaces it and is
-            // written to disk.
-            if (external.version > _config.version)
+            www.Dispose();
+            // Compares against the loaded config's version, loading it first if no lookup has yet;
+            // only a strictly higher version replaces it and is written to disk.
+            if (external.version > config.version)
             {
                 FileStream stream = new FileStream(filePath, FileMode.Create);
                 xs.Serialize(stream, external);

@@ -762,9 +762,9 @@ namespace SausageRun
 				}
 			}
 
-			// Past x = 420, double and triple burners and guillotines may be followed by a Hammer
-			// 30% of the time, or otherwise a Dicer about 21% of the time.
-			if (Singleton<Player>.Instance.transform.position.x > 420f)
+			// Past x = 420, double and triple burners and guillotines that were placed may be
+			// followed by a Hammer 30% of the time, or otherwise a Dicer about 21% of the time.
+			if (obst != null && Singleton<Player>.Instance.transform.position.x > 420f)
 			{
 				if (type == ObstacleType.DoubleBurner ||
 					type == ObstacleType.DoubleGuillotine ||

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SausuageRun.Data;
 using UnityEngine;
@@ -162,15 +163,15 @@ namespace SausageRun
 		{
 			if (!PlayerPrefs.HasKey(pref_key.daily_run_date))
 			{
-				PlayerPrefs.SetString(pref_key.daily_run_date, DateTime.Today.ToString());
+				PlayerPrefs.SetString(pref_key.daily_run_date, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 			}
-			DateTime last_date = DateTime.Parse(PlayerPrefs.GetString(pref_key.daily_run_date));
+			DateTime last_date = ParseDate(PlayerPrefs.GetString(pref_key.daily_run_date));
 			DateTime today = DateTime.Today;
 			// The count starts again on the first run of a new day. The increment below then
 			// makes it 1.
 			if (today != last_date)
 			{
-				PlayerPrefs.SetString(pref_key.daily_run_date, today.ToString());
+				PlayerPrefs.SetString(pref_key.daily_run_date, today.ToString(CultureInfo.InvariantCulture));
 				PlayerPrefs.SetInt(pref_key.daily_run_count, 0);
 			}
 			IncrementCount(pref_key.daily_run_count);
@@ -335,7 +336,7 @@ namespace SausageRun
 		{
 			if (!PlayerPrefs.HasKey(pref_key.last_date))
 			{
-				PlayerPrefs.SetString(pref_key.last_date, DateTime.Today.ToString());
+				PlayerPrefs.SetString(pref_key.last_date, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 			}
 			if (!PlayerPrefs.HasKey(pref_key.days_in_a_row))
 			{
@@ -343,8 +344,8 @@ namespace SausageRun
 			}
 			DateTime last_date = GetLastDate();
 			DateTime today = DateTime.Today;
-			// Whole days between the stored date and today. Both dates go through
-			// DateTime.ToString and DateTime.Parse with the current culture.
+			// Whole days between the stored date and today. Dates are stored in the invariant
+			// culture, so a change of the device's language keeps them readable.
 			TimeSpan span = today - last_date;
 			int days = span.Days;
 			// A second call on the same day changes nothing.
@@ -352,7 +353,7 @@ namespace SausageRun
 			{
 				return;
 			}
-			PlayerPrefs.SetString(pref_key.last_date, DateTime.Today.ToString());
+			PlayerPrefs.SetString(pref_key.last_date, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 			// Example: stored on the 3rd, today the 4th, so the streak goes up by one. Today the
 			// 6th, or any date earlier than the stored one, resets the streak to 1.
 			if (days == 1)
@@ -370,8 +371,14 @@ namespace SausageRun
 		public static DateTime GetLastDate()
 		{
 			string last_date = PlayerPrefs.GetString(pref_key.last_date);
-			DateTime date = DateTime.Parse(last_date);
+			DateTime date = ParseDate(last_date);
 			return date;
+		}
+		// A date stored before dates were kept in the invariant culture is read in the current one.
+		private static DateTime ParseDate(string date)
+		{
+			DateTime parsed;
+			return DateTime.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed) ? parsed : DateTime.Parse(date);
 		}
 		/// <summary>
 		/// Increments the obstacle death total.

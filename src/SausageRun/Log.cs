@@ -14,6 +14,7 @@ namespace SausageRun
 			sb.AppendFormat("\tEnable::{0}\n", enable);
 			sb.AppendFormat("\tIs Enabled::{0}\n", is_enabled);
 			sb.AppendFormat("\tVolume::{0}", volume);
+			print.Log(sb.ToString());
 		}
 		
 		/// <summary>

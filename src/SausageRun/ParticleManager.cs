@@ -96,7 +96,7 @@ namespace SausageRun
             if (textParticles != null)
             {
                 Transform spawn = PoolBoss.SpawnInPool(textParticles, position, Quaternion.identity);
-                TextParticle temp = spawn.GetComponent<TextParticle>();
+                TextParticle temp = spawn != null ? spawn.GetComponent<TextParticle>() : null;
                 if (temp != null)
                 {
                     temp.activate(text);

@@ -51,7 +51,8 @@ public class TimeManager : MonoBehaviour
             var ipEndPoint = new IPEndPoint(addresses[0], 123);
 
             //NTP uses UDP
-            var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            // Disposed when the block ends, also when a timeout throws before Close.
+            using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
             socket.ReceiveTimeout = ReceieveTimeout;
             socket.SendTimeout = SendTimeout;

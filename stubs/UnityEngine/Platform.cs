@@ -99,7 +99,7 @@ namespace UnityEngine
     }
 
     // There is no network: every request is done at once with an error.
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -111,6 +111,10 @@ namespace UnityEngine
         public float progress { get { return 1f; } }
         public string error { get { return "Cannot connect to destination host"; } }
         public string text { get { return ""; } }
+
+        public void Dispose()
+        {
+        }
     }
 
     // There is no Java machine: calls do nothing and give default values.

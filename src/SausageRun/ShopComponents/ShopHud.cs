@@ -59,6 +59,7 @@ namespace SausageRun.ShopComponents
             skinTab.Initialize();
             sausageTab.Initialize();
             locationTab.Initialize();
+            isInitialized = true;
         }
 
         public bool IsOpen()
@@ -69,7 +70,7 @@ namespace SausageRun.ShopComponents
 
         public void ForceEquip(SkinType skin)
         {
-            ((SkinShop)(object)skinTab).ForceEquip(ItemManager.trialSkin);
+            ((SkinShop)(object)skinTab).ForceEquip(skin);
         }
 
         public void OpenShop()
