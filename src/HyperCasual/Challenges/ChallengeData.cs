@@ -192,7 +192,9 @@ namespace HyperCasual.Challenges
             }
 
             // The source's goal, runs and steps are compared as CopyChallengeParams stores them.
-            if (goal != (other.goal > 0 ? other.goal : 10) || inRuns != (other.inRuns > 0 ? other.inRuns : 0) || inRow != other.inRow || steps != (other.steps > 0 ? other.steps : 1) || target != other.target)
+            ChallengeData stored = new ChallengeData();
+            stored.CopyChallengeParams(other);
+            if (goal != stored.goal || inRuns != stored.inRuns || inRow != other.inRow || steps != stored.steps || target != other.target)
             {
                 return false;
             }
