@@ -126,7 +126,7 @@ namespace SausageRun
                 position.y += deathType == DeathType.WaterStream ? 0 : 4;
                 Transform p = smokedDeathParticles[5];
                 Transform particleSpawn = PoolBoss.SpawnInPool(p, position, p.localRotation);
-                particleSpawn.GetComponent<ParticleSystem>().Play();
+                if (particleSpawn != null) particleSpawn.GetComponent<ParticleSystem>().Play();
 
                 return;
             } else if (deathType == DeathType.Hooked || deathType == DeathType.Sliced3)
