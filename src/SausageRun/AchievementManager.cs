@@ -17,7 +17,7 @@ namespace SausageRun
         {
             // The score is rounded once so that both achievements below add the same whole number
             // to their stored totals.
-            int roundedScore = (int)Mathf.RoundToInt(UserState.score);
+            int roundedScore = Mathf.RoundToInt(UserState.score);
             saveScoreProgress(AchievementType.SURVIVOR, roundedScore);
             
             // Zombie runs count twice: once toward SURVIVOR and once toward WALKING_DEAD.

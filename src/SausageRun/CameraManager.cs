@@ -92,7 +92,7 @@ namespace SausageRun
 
 
 		public ParticleSystem createFreezeParticles(){
-			GameObject freezeParticles = (GameObject)Instantiate(	this.freezeParticles);
+			GameObject freezeParticles = Instantiate(	this.freezeParticles);
 			freezeParticles.transform.parent = transform;
 			freezeParticles.transform.localPosition = this.freezeParticles.transform.localPosition;
 			freezeParticles.transform.localRotation = this.freezeParticles.transform.localRotation;

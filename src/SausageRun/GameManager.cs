@@ -255,7 +255,7 @@ namespace SausageRun
 			GameObject platform;
 			for(int i=0; i<propsPool.Length; i++) {
 				for(int j=0; j<propsPool[i].Length; j++) {
-					platform = (GameObject)Instantiate(propsPrefab[i], Vector3.zero, Quaternion.identity);
+					platform = Instantiate(propsPrefab[i], Vector3.zero, Quaternion.identity);
 					platform.transform.parent = transform;
 					platform.SetActiveCustom(false);
 					propsPool[i][j] = platform.GetComponent<Platform>();
@@ -268,7 +268,7 @@ namespace SausageRun
 
 			for(int i=0; i<bluePool.Length; i++) {
 				for(int j=0; j<bluePool[i].Length; j++) {
-					platform = (GameObject)Instantiate(bluePlatformPrefab[i], Vector3.zero, Quaternion.identity);
+					platform = Instantiate(bluePlatformPrefab[i], Vector3.zero, Quaternion.identity);
 					platform.transform.parent = transform;
 					platform.SetActiveCustom(false);
 					bluePool[i][j] = platform.GetComponent<Platform>();
@@ -281,7 +281,7 @@ namespace SausageRun
 
 			for (int i=0; i<brownPool.Length; i++) {
 				for(int j=0; j<brownPool[i].Length; j++) {
-					platform = (GameObject)Instantiate(brownPlatformPrefab[i], Vector3.zero, Quaternion.identity);
+					platform = Instantiate(brownPlatformPrefab[i], Vector3.zero, Quaternion.identity);
 					platform.transform.parent = transform;
 					platform.SetActiveCustom(false);
 					brownPool[i][j] = platform.GetComponent<Platform>();
@@ -294,7 +294,7 @@ namespace SausageRun
 
 			for (int i=0; i<pinkPool.Length; i++) {
 				for(int j=0; j<pinkPool[i].Length; j++) {
-					platform = (GameObject)Instantiate(pinkPlatformPrefab[i], Vector3.zero, Quaternion.identity);
+					platform = Instantiate(pinkPlatformPrefab[i], Vector3.zero, Quaternion.identity);
 					platform.transform.parent = transform;
 					platform.SetActiveCustom(false);
 					pinkPool[i][j] = platform.GetComponent<Platform>();
@@ -307,7 +307,7 @@ namespace SausageRun
 
 			for (int i=0; i<purplePool.Length; i++) {
 				for(int j=0; j<purplePool[i].Length; j++) {
-					platform = (GameObject)Instantiate(purplePlatformPrefab[i], Vector3.zero, Quaternion.identity);
+					platform = Instantiate(purplePlatformPrefab[i], Vector3.zero, Quaternion.identity);
 					platform.transform.parent = transform;
 					platform.SetActiveCustom(false);
 					purplePool[i][j] = platform.GetComponent<Platform>();
@@ -360,7 +360,7 @@ namespace SausageRun
 				{
 					if (colors.Count > 0)
 					{
-						currentColor = (BackgroundColor)colors[0];
+						currentColor = colors[0];
 						colors.RemoveAt(0);
 					}
 					else
@@ -375,7 +375,7 @@ namespace SausageRun
 						// order.
 						colors = colors.OrderBy(item => BetterRandom.between(0, 1000)).ToList();
 
-						currentColor = (BackgroundColor)colors[0];
+						currentColor = colors[0];
 						colors.RemoveAt(0);
 					}
 
@@ -1000,8 +1000,8 @@ namespace SausageRun
 					if (prefab[i] == null) continue;
 
                     var gameObject = reset_transform ?
-						(GameObject)Instantiate(prefab[i], Vector3.zero, Quaternion.identity) :
-						(GameObject)Instantiate(prefab[i]);
+						Instantiate(prefab[i], Vector3.zero, Quaternion.identity) :
+						Instantiate(prefab[i]);
 					// Names carry the prefab, slot and theme so pooled copies can be told apart in
 					// the hierarchy.
 					gameObject.name = prefab[i].name + "_" + j + "_" + ((ThemeType)i).ToString();
