@@ -45,8 +45,7 @@ namespace SausageRun {
 
         public static bool Perform(GameplayUI controller) {
 
-            bool shouldShowContinue = CheckShouldShow();
-            if (!shouldShowContinue) {
+            if (!CheckShouldShow()) {
                 return false;
             }
 

@@ -652,7 +652,6 @@ namespace SausageRun
 			// amount is subtracted at the end so the spacing of later obstacles is unchanged.
 			float lengthMod = LengthMod = Singleton<Player>.Instance.UseCheatMod ? UnityEngine.Random.Range(2.5f, 5.5f) : 0.0f;
 			float position = NextObstaclePosition + lengthMod;
-			float pos = position;
 			ObstacleParent obst = spawnObstacle(new Vector3(position, 0, 0), type);
 
 			if (obst != null) {
@@ -758,7 +757,7 @@ namespace SausageRun
 				{
 					// In the tutorial every obstacle gets a plain coin at maximum height and the
 					// coin slot is not advanced.
-					float status = obst.spawnCoin(itemPrefabs[(int)ItemType.Coin], Singleton<Player>.Instance.character.itemMaxHeight);
+					obst.spawnCoin(itemPrefabs[(int)ItemType.Coin], Singleton<Player>.Instance.character.itemMaxHeight);
 				}
 			}
 
@@ -776,11 +775,11 @@ namespace SausageRun
 						// The follow-up is placed from the spawn position of the original
 						// obstacle, not its shifted position, so the cheat offset is not added
 						// twice.
-						NextObstaclePosition = pos + obst.length + 18;
+						NextObstaclePosition = position + obst.length + 18;
 						Spawn(ObstacleType.Hammer);
 					} else if (BetterRandom.between(0, 100) < 30)
 					{
-						NextObstaclePosition = pos + obst.length + 22;
+						NextObstaclePosition = position + obst.length + 22;
 						Spawn(ObstacleType.Dicer);
 					}
 				}

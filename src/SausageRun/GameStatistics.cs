@@ -153,8 +153,7 @@ namespace SausageRun
 				throw new NullReferenceException("shop is null");
 			}
 			List<SkinFrame> shop_list = SkinShop.Instance.SkinList;
-			int new_level = shop_list.Count(element => ItemManager.isAvailable(element.type)) - 1;
-			return new_level;
+			return shop_list.Count(element => ItemManager.isAvailable(element.type)) - 1;
 		}
 		/// <summary>
 		/// Updates the daily run count.
@@ -371,8 +370,7 @@ namespace SausageRun
 		public static DateTime GetLastDate()
 		{
 			string last_date = PlayerPrefs.GetString(pref_key.last_date);
-			DateTime date = ParseDate(last_date);
-			return date;
+			return ParseDate(last_date);
 		}
 		// A date stored before dates were kept in the invariant culture is read in the current one.
 		private static DateTime ParseDate(string date)
@@ -610,9 +608,7 @@ namespace SausageRun
 		public static int GetTotalSausagesPlayedWithCount()
 		{
 			Array sausages = Enum.GetValues(typeof(SausageType));
-			int count = 
-				sausages.Cast<SausageType>().Count(CheckPlayedWith);
-			return count;
+			return sausages.Cast<SausageType>().Count(CheckPlayedWith);
 		}
 		/// <summary>
 		/// Checks the played with.
@@ -679,8 +675,7 @@ namespace SausageRun
 		/// <param name="pref_key">Pref key.</param>
 		private static void IncrementCount(string pref_key)
 		{
-			int prev_count;
-			prev_count = GetInt(pref_key);
+			int prev_count = GetInt(pref_key);
 			PlayerPrefs.SetInt(pref_key, prev_count + 1);
 		}
 		/// <summary>

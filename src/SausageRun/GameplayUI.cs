@@ -539,8 +539,7 @@ namespace SausageRun
             Log.Message("Gameplay UI::Handling Event::Returning From Background::Restart Requested");
             if (AudioManager.Instance == null)
             {
-                GameObject gameObject = Instantiate<GameObject>(audioManager);
-                DontDestroyOnLoad(gameObject);
+                DontDestroyOnLoad(Instantiate<GameObject>(audioManager));
             }
             if (AudioManager.Instance != null)
             {
@@ -780,8 +779,7 @@ namespace SausageRun
 
         public void showMoreApps()
         {
-            bool flag = Singleton<PSDKManager>.Instance.showMoreApps();
-            if (!flag)
+            if (!Singleton<PSDKManager>.Instance.showMoreApps())
             {
                 this.ui.warningDialog.show(GameTextData.Instance.rvError.GetCurrent());
             }
@@ -1323,8 +1321,7 @@ namespace SausageRun
 
         private IEnumerator<float> DisplayFailInterstitial(bool activate_tap)
         {
-            bool fail_showing = Singleton<PSDKManager>.Instance.showFail();
-            if (fail_showing)
+            if (Singleton<PSDKManager>.Instance.showFail())
             {
                 if (activate_tap)
                 {
@@ -1343,8 +1340,7 @@ namespace SausageRun
 
         private IEnumerator<float> DisplayPostLevelInterstitial(bool activate_tap)
         {
-            bool inter_showing = Singleton<PSDKManager>.Instance.showPostLevel();
-            if (inter_showing)
+            if (Singleton<PSDKManager>.Instance.showPostLevel())
             {
                 if (activate_tap)
                 {
@@ -1361,8 +1357,7 @@ namespace SausageRun
 
         private IEnumerator<float> DisplayHomeInterstitial(bool activate_tap)
         {
-            bool inter_showing = Singleton<PSDKManager>.Instance.showBackToMainMenu();
-            if (inter_showing)
+            if (Singleton<PSDKManager>.Instance.showBackToMainMenu())
             {
                 if (activate_tap)
                 {
@@ -1379,8 +1374,7 @@ namespace SausageRun
 
         private IEnumerator<float> DisplayPreLevelInterstitial(bool activate_tap)
         {
-            bool inter_showing = Singleton<PSDKManager>.Instance.showPreLevel();
-            if (inter_showing)
+            if (Singleton<PSDKManager>.Instance.showPreLevel())
             {
                 if (activate_tap)
                 {
@@ -1397,8 +1391,7 @@ namespace SausageRun
 
         private IEnumerator<float> DisplayRetryInterstitial()
         {
-            bool retry_showing = Singleton<PSDKManager>.Instance.showRetry();
-            if (retry_showing)
+            if (Singleton<PSDKManager>.Instance.showRetry())
             {
                 ActivateInterstitialTap();
 
@@ -1549,7 +1542,7 @@ namespace SausageRun
             }
 
             ui.continueUI.Cancelled = false;
-            var continue_active = AttemptContinueOption.Perform(this);
+            AttemptContinueOption.Perform(this);
             var continue_process = Timing.RunCoroutine(HandleContinueActive.Perform(this));
             yield return Timing.WaitUntilDone(continue_process);
 

@@ -16,8 +16,7 @@ namespace SausageRun
 			List<ObstacleType> sinks = SinkList();
 			// The upper bound of the integer Random.Range is exclusive, so each of the four sinks
 			// is equally likely.
-			ObstacleType sink = sinks[UnityEngine.Random.Range(0, sinks.Count)];
-			return sink;
+			return sinks[UnityEngine.Random.Range(0, sinks.Count)];
 		}
 
 		public static List<ObstacleType> SinkList()

@@ -41,8 +41,7 @@ namespace SausageRun
 			}
 			Dictionary<string, object>[] cArray = currency.Count > 0 ? currency.ToArray() : null;
 			Dictionary<string, object>[] iArray = items.Count > 0 ? items.ToArray() : null;
-			Dictionary<string, object> dict = productData(iArray, null, cArray);
-			return dict;
+			return productData(iArray, null, cArray);
 		}
 		public static Dictionary<string, object> productData(Dictionary<string, object>[] items, Dictionary<string, object> realCurrency, Dictionary<string, object>[] virtualCurrencies)
 		{

@@ -18,8 +18,7 @@ namespace SausageRun
 				if (pool[i].gameObject.activeInHierarchy) continue;
 				// With retain_y false, the element keeps its current y and z is set to 0. With
 				// retain_y true, the given position is used as it is.
-				Vector3 pos = retain_y ? position : new Vector3(position.x, pool[i].transform.position.y, 0f);
-				pool[i].transform.position = pos;
+				pool[i].transform.position = retain_y ? position : new Vector3(position.x, pool[i].transform.position.y, 0f);
 				pool[i].gameObject.SetActiveCustom(true);
 				return pool[i];
 			}

@@ -174,8 +174,7 @@ namespace SausageRun
         {
             ProductMetadata metadata = product.metadata;
             Dictionary<string, object> priceSpendable = GenerateTransaction.realCurrency(metadata.localizedPrice, metadata.isoCurrencyCode);
-            Dictionary<string, object> productSpent = GenerateTransaction.productData(null, priceSpendable, null);
-            return productSpent;
+            return GenerateTransaction.productData(null, priceSpendable, null);
         }
 
         public static void uiInteraction(string location, string button_name)
@@ -664,8 +663,7 @@ namespace SausageRun
         /// </summary>
         private static Dictionary<string, object> NewEventData()
         {
-            var data  = new Dictionary<string, object>();
-            return data.AddSkinName().AddUserLevel().AddUserScore();
+            return new Dictionary<string, object>().AddSkinName().AddUserLevel().AddUserScore();
         }
 
         private static Dictionary<string,object> AddRunSkinType(this Dictionary<string,object> data)

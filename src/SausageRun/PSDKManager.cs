@@ -185,8 +185,7 @@ namespace SausageRun{
 
             // Calls OnResume on the SDK to read the state; returns true when no lifecycle manager
             // exists yet.
-            var ProductionResume = appLifeCycleManager.OnResume ();
-            return ProductionResume == AppLifeCycleResumeState.ALCRS_RESTART_APP;
+            return appLifeCycleManager.OnResume () == AppLifeCycleResumeState.ALCRS_RESTART_APP;
         }
 
         /// <summary>
@@ -246,8 +245,7 @@ namespace SausageRun{
             }
 
             if (rewardedAdsService != null) {
-                var toRet = rewardedAdsService.IsAdReady ();
-                return toRet;
+                return rewardedAdsService.IsAdReady ();
             }
 
             return false;
@@ -400,8 +398,7 @@ namespace SausageRun{
 
         void onLocationLoadedEvent(string location, long attributes)
         {
-            bool match = location.Equals ("sessionStart");
-            if (!match) {
+            if (!location.Equals ("sessionStart")) {
                 return;
             }
 

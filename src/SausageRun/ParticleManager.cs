@@ -246,8 +246,7 @@ namespace SausageRun
             Transform pickTemp = PoolBoss.SpawnInPool(pickItem, position, pickItem.localRotation);
             if (pickTemp != null)
             {
-                ParticleSystem temp = pickTemp.GetComponent<ParticleSystem>();
-                temp.Play();
+                pickTemp.GetComponent<ParticleSystem>().Play();
             }
         }
         public void playPowerupGrow(Transform parent, Vector3 position)
@@ -264,8 +263,7 @@ namespace SausageRun
                 return;
 
             growTemp.localScale = Vector3.one;
-            ParticleSystem tempGrow = growTemp.GetComponent<ParticleSystem>();
-            tempGrow.Play();
+            growTemp.GetComponent<ParticleSystem>().Play();
         }
         /// <summary>
         /// Spawns 3.75 units above the sender and follows it. Only Enlarge and Shrink are valid;
@@ -295,8 +293,7 @@ namespace SausageRun
                 if (shrinkTemp != null)
                 {
                     shrinkTemp.localScale = Vector3.one;
-                    ParticleSystem temp = shrinkTemp.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    shrinkTemp.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -307,8 +304,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(shieldDestroy, position, shieldDestroy.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -321,8 +317,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(dustBodyImpact, position, dustBodyImpact.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -333,8 +328,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(dicerImpact, position, dicerImpact.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -345,8 +339,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(guillotineImpact, position, guillotineImpact.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -357,8 +350,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(hammerImpact, position, hammerImpact.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -371,8 +363,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(coinCollectParticles, position, coinCollectParticles.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
@@ -383,8 +374,7 @@ namespace SausageRun
                 Transform instance = PoolBoss.SpawnInPool(newBestParticles, position, newBestParticles.localRotation);
                 if (instance != null)
                 {
-                    ParticleSystem temp = instance.GetComponent<ParticleSystem>();
-                    temp.Play();
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }

@@ -166,8 +166,7 @@ public class PiggyBankManager : MonoBehaviour
     }
     bool CheckValidGameState()
     {
-        GameState state = Singleton<GameplayUI>.Instance.CurrentState;
-           return state == GameState.MainMenu;
+        return Singleton<GameplayUI>.Instance.CurrentState == GameState.MainMenu;
     }
 }
 }

@@ -146,8 +146,7 @@ public class TimedOfferManager : MonoBehaviour
             return;
         }
 
-        var cooldown = InCoolDownPeriod();
-        if (cooldown)
+        if (InCoolDownPeriod())
         {
             return;
         }
@@ -250,8 +249,7 @@ public class TimedOfferManager : MonoBehaviour
     #region COOLDOWN
     public bool InCoolDownPeriod()
     {
-        var cooldown = GetCooldownPeriod();
-        return cooldown > 0;
+        return GetCooldownPeriod() > 0;
     }
 
     private int GetCooldownPeriod()
@@ -271,8 +269,7 @@ public class TimedOfferManager : MonoBehaviour
     {
         // With no offer the key is just the suffix.
         var cur_offer = CurrentOffer == null ? String.Empty : CurrentOffer.NameRef;
-        var result = cur_offer + _popup_shown_key_prefix;
-        return result;
+        return cur_offer + _popup_shown_key_prefix;
     }
 
     private string GenerateOfferDeadlineKey(TimedIAP offer)
