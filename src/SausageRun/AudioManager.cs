@@ -166,7 +166,7 @@ namespace SausageRun
             GenerateSources();
 
             // init start music
-            changeLoop(1);
+            changeLoop(MusicTrackType.Play);
             changePaused(0);
             UpdateSoundVolume(true);
 

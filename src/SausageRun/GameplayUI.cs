@@ -751,7 +751,7 @@ namespace SausageRun
             this.hud.scoreFrame.gameObject.SetActiveCustom(Singleton<GameManager>.Instance.IsRunEndless);
             Debug.LogFormat("### PLAY AGAIN PRESSED ###");
             Singleton<AudioManager>.Instance.UpdateSoundVolume(false);
-            Singleton<AudioManager>.Instance.changeLoop(1);
+            Singleton<AudioManager>.Instance.changeLoop(MusicTrackType.Play);
             Timing.RunCoroutine(_playAgain(), this.guid);
         }
 
