@@ -950,7 +950,7 @@ namespace SausageRun
 		void setupObstacles() {
 			// Obstacle pools are created once per process, since obstacleLoaded is static; later
 			// calls only make sure the particle manager exists.
-			int log_index = this.setupObstacleLogIndex++;
+			this.setupObstacleLogIndex++;
 
 			if (Singleton<ParticleManager>.Instance == null)
 			{

@@ -1066,7 +1066,6 @@ namespace SausageRun
         {
             SetState (GameState.Intro);
             introCounter++;
-            int introIndex = introCounter;
             ItemManager.Initialize();
             GameStatistics.UpdateDaysInARow();
             this.setOrthoSize(7.2f);
