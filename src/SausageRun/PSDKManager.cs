@@ -59,9 +59,9 @@ namespace SausageRun{
         
         /// <summary>
         /// Time.time at which the current stretch began, so the running total is accumulatedTime +
-        /// Time.time - deltaTime.
+        /// Time.time - stretchStartTime.
         /// </summary>
-        [HideInInspector] public float deltaTime{ get; private set; }
+        [HideInInspector] public float stretchStartTime{ get; private set; }
         [HideInInspector] public bool interstitialShowing{ get; private set; }
         [HideInInspector] public bool isPsdkReady{ get; private set; }
         float timeoutTimer;
@@ -72,7 +72,7 @@ namespace SausageRun{
 
         protected override void Awake()
         {
-            deltaTime = 0.0f;
+            stretchStartTime = 0.0f;
             interstitialShowing = false;
             initialized = false;
             isPsdkReady = false;
@@ -122,23 +122,23 @@ namespace SausageRun{
 
         private void OnApplicationQuit()
         {
-            // Adds only the stretch since the last pause; deltaTime is not reset because the app
-            // is closing.
-            accumulatedTime += Time.time - deltaTime;
+            // Adds only the stretch since the last pause; stretchStartTime is not reset because the
+            // app is closing.
+            accumulatedTime += Time.time - stretchStartTime;
         }
 
 
         void OnApplicationPause(bool pause)
         {
-            // Only the move into the background is counted. On resume, deltaTime already holds the
-            // pause moment, so background time is left out.
+            // Only the move into the background is counted. On resume, stretchStartTime already
+            // holds the pause moment, so background time is left out.
             if (!pause) {
                 return;
             }
 
-            accumulatedTime += Time.time - deltaTime;
+            accumulatedTime += Time.time - stretchStartTime;
             // Marks the start of the next stretch, so the same seconds are not added twice.
-            deltaTime = Time.time;
+            stretchStartTime = Time.time;
         }
 
         #region Callbacks
@@ -365,12 +365,12 @@ namespace SausageRun{
 
         #region Time
         /// <summary>
-        /// Play time in whole minutes, rounded. Example: 150 s stored, Time.time 100, deltaTime 10
+        /// Play time in whole minutes, rounded. Example: 150 s stored, Time.time 100, stretchStartTime 10
         /// gives 240 s, which is 4 minutes.
         /// </summary>
         public static int GetGameTime()
         {
-            float timer = Singleton<PSDKManager> .Instance.accumulatedTime + Time.time - Singleton<PSDKManager> .Instance.deltaTime;
+            float timer = Singleton<PSDKManager> .Instance.accumulatedTime + Time.time - Singleton<PSDKManager> .Instance.stretchStartTime;
             return Mathf.RoundToInt(timer / 60);
         }
         #endregion
