@@ -68,7 +68,7 @@ namespace SausageRun{
 
         public event Action OnShowConsentForm;
 
-        private AudioSource _as;
+        private AudioSource _audioSource;
 
         protected override void Awake()
         {
@@ -82,10 +82,10 @@ namespace SausageRun{
 
             base.Awake ();
             
-            _as = GetComponent<AudioSource> ();
+            _audioSource = GetComponent<AudioSource> ();
 
-            if (_as == null) {
-                _as = gameObject.AddComponent<AudioSource> ();
+            if (_audioSource == null) {
+                _audioSource = gameObject.AddComponent<AudioSource> ();
             }
 
             // Handlers are attached before Start calls Setup, so callbacks raised during setup are
@@ -155,12 +155,12 @@ namespace SausageRun{
             showSessionStart ();
         }
 
-        void onResumeEvent(AppLifeCycleResumeState rs)
+        void onResumeEvent(AppLifeCycleResumeState resumeState)
         {
-            Log.Message ("PSDK Manager::Handling Resume Event::{0}", rs);
+            Log.Message ("PSDK Manager::Handling Resume Event::{0}", resumeState);
             // On the first restart state the app is only marked ready. Later restarts rebuild the
             // game after a return from background.
-            if(rs == AppLifeCycleResumeState.ALCRS_RESTART_APP){
+            if(resumeState == AppLifeCycleResumeState.ALCRS_RESTART_APP){
                 if (!firstRun) {
                     Log.Message ("PSDK Manager::Handling Resume Event");
                     Singleton<GameplayUI>.Instance.HandleAppRestartAfterReturnFromBackground ();
@@ -252,12 +252,12 @@ namespace SausageRun{
         }
 
         public bool showRewardVideo(){
-            var toRet = IsRewardVideoReady();
+            var isReady = IsRewardVideoReady();
             // ShowAd is called even when the ad is not ready; the result is true only if both
             // steps succeed.
             var showResult = rewardedAdsService != null && rewardedAdsService.ShowAd ();
 
-            return toRet && showResult;
+            return isReady && showResult;
         }
         #endregion
 
@@ -445,15 +445,15 @@ namespace SausageRun{
         }
 
         #region AppShelf Audio
-        void appShelfOnPlaySound(AudioClip ac)
+        void appShelfOnPlaySound(AudioClip clip)
         {
-            _as.clip = ac;
-            _as.Play();
+            _audioSource.clip = clip;
+            _audioSource.Play();
         }
 
         void appShelfOnStartAnimationEnded()
         {
-            _as.Stop();
+            _audioSource.Stop();
         }
         #endregion
         #endregion
