@@ -47,7 +47,7 @@ namespace SausageRun
 		public static int ObstaclesPassedInRun { get; private set; } = 0;
 		
 		public const string LAST_RUNS_SCORE_KEY = "last_runs_score";
-		private static Dictionary<ItemType, int> ItemInARow;
+		private static Dictionary<ItemType, int> _items_picked_up_in_run;
 		
 		public static int CurrentZoomPercentage = 100;
 		public static int CurrentSpeedPercentage = 100;
@@ -507,7 +507,7 @@ namespace SausageRun
 		{
 			// Only these three item types have entries. Incrementing or reading any other ItemType
 			// throws KeyNotFoundException.
-			ItemInARow = new Dictionary<ItemType, int>
+			_items_picked_up_in_run = new Dictionary<ItemType, int>
 			{
 				{ItemType.CoinSpecial, 0},
 				{ItemType.Enlarge, 0},
@@ -520,7 +520,7 @@ namespace SausageRun
 		/// <param name="type">Type.</param>
 		public static void IncrementItemPickedUpInRun(ItemType type)
 		{
-			ItemInARow[type]++;
+			_items_picked_up_in_run[type]++;
 			if (OnItemsPickedUpInRunChanged != null)
 				OnItemsPickedUpInRunChanged();
 		}
@@ -541,7 +541,7 @@ namespace SausageRun
 		/// <param name="type">Type.</param>
 		public static int GetItemsPickedUpInRun(ItemType type)
 		{
-			return ItemInARow[type];
+			return _items_picked_up_in_run[type];
 		}
 
 		#region Obstacle Passed
