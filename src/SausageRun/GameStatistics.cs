@@ -565,8 +565,8 @@ namespace SausageRun
 			{
 				// None has no per-location total.
 				if (obstacle == ObstacleType.None) continue;
-				int type = (int)obstacle;
-				int value = _obstacles_passed_in_run[type];
+				int index = (int)obstacle;
+				int value = _obstacles_passed_in_run[index];
 				string pref_key = 
 					GameStatistics.pref_key.passed_obstacles_at_location(obstacle, GameManager.Instance.themeType);
 				int prev_value = GetInt(pref_key);
@@ -698,11 +698,11 @@ namespace SausageRun
 			// At most MAX_RUNS_TO_STORE pieces are split off. If any piece fails to parse, the
 			// list loaded earlier is kept unchanged.
 			string[] runs = PlayerPrefs.GetString(LAST_RUNS_SCORE_KEY, string.Empty).Split(new[] { ';' }, MAX_RUNS_TO_STORE);
-			List<float> array = new List<float>();
+			List<float> scores = new List<float>();
 			try
 			{
-				array.AddRange(runs.Select(float.Parse));
-				_last_run_score = array;
+				scores.AddRange(runs.Select(float.Parse));
+				_last_run_score = scores;
 			}
 			catch (Exception)
 			{
