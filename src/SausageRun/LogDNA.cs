@@ -524,13 +524,13 @@ namespace SausageRun
             Send("mainScreen", eventData);
         }
 
-        public static void levelUp(SkinType skin_name)
+        public static void levelUp(SkinType skin)
         {
             Dictionary<string, object> eventData = NewEventData().AddMissionID().AddSkinType();
 
             // The SkinType enum value is stored as an object, not converted with ToString as it is
             // elsewhere. How it is serialized depends on the analytics service.
-            eventData.Add("levelUpName", skin_name);
+            eventData.Add("levelUpName", skin);
 
             Send("levelUp", eventData);
         }
@@ -592,21 +592,21 @@ namespace SausageRun
             {
                 SkinInformation skin_info = SkinData.Instance.GetInfo(Singleton<Player>.Instance.skinType);
                 // Price types not listed in the switch fall back to the enum member name.
-                string my_type = skin_info.PriceType.ToString();
+                string skin_type = skin_info.PriceType.ToString();
                 switch (skin_info.PriceType)
                 {
                     case SkinPriceType.Coins:
-                        my_type = "softCurrency";
+                        skin_type = "softCurrency";
                         break;
                     case SkinPriceType.Achievement:
-                        my_type = "achievement";
+                        skin_type = "achievement";
                         break;
                     case SkinPriceType.IAP:
-                        my_type = "realCurrency";
+                        skin_type = "realCurrency";
                         break;
 
                 }
-                data.Add("skinType", my_type);
+                data.Add("skinType", skin_type);
             }
             return data;
         }
