@@ -49,9 +49,9 @@ namespace SausageRun
 		}
 		public static Dictionary<string, object> realCurrency(decimal price, string type)
 		{
-			float cents = (float)price;
+			float amount = (float)price;
 			// The decimal goes through float and is rounded up, so 199.2 becomes 200.
-			return new Dictionary<string, object>{{"realCurrencyAmount", Mathf.CeilToInt(cents)}, {"realCurrencyType", type}};
+			return new Dictionary<string, object>{{"realCurrencyAmount", Mathf.CeilToInt(amount)}, {"realCurrencyType", type}};
 		}
 		public static Dictionary<string, object> realCurrency(int amount, string type)
 		{

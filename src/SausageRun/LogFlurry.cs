@@ -9,11 +9,10 @@ namespace SausageRun
     public static class LogFlurry
     {
         /// <summary>
-        /// Despite the variable name, "currency" holds the localized price as text, while "code"
-        /// holds the ISO currency code.
+        /// "price" holds the localized price as text, while "code" holds the ISO currency code.
         /// </summary>
         public static void iap_purchase_completed(Product product) {
-            string currency = product.metadata.localizedPrice.ToString ();
+            string price = product.metadata.localizedPrice.ToString ();
             string code = product.metadata.isoCurrencyCode;
             string id = product.definition.storeSpecificId;
 
@@ -21,7 +20,7 @@ namespace SausageRun
             // The dictionary is filled but not passed to ReportPurchase.
             event_data.Add("item_id", id);
 
-            Singleton<PSDKManager>.Instance.analyticsService.ReportPurchase(currency, code, id);
+            Singleton<PSDKManager>.Instance.analyticsService.ReportPurchase(price, code, id);
         }
     }
 }
