@@ -233,16 +233,16 @@ namespace SausageRun
 
         public void changeLoop(MusicTrackType track) { changeLoop((int) track); }
 
-        public void changeMod(int loop)
+        public void changeMod(int mod)
         {
             if (_music_player != null)
-                _music_player.setParameterValue("mod", loop);
+                _music_player.setParameterValue("mod", mod);
         }
 
-        public void changePaused(int loop)
+        public void changePaused(int paused)
         {
             if (_music_player != null)
-                _music_player.setParameterValue("paused", loop);
+                _music_player.setParameterValue("paused", paused);
         }
 
         public void playHighscore()
