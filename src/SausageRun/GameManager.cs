@@ -1138,26 +1138,26 @@ namespace SausageRun
 				type = (rand < 50) ? ObstacleType.Slicer : ObstacleType.Hammer;
 			}
 
-			int i = (int)themeType;
+			int theme_i = (int)themeType;
 			switch(type) {
-			case ObstacleType.Sink3: obstacle = GetRandomFromPool.Perform(sink3Pool[i], position, false); break;
-			case ObstacleType.Sink4: obstacle = GetRandomFromPool.Perform(sink4Pool[i], position, false); break;
-			case ObstacleType.Sink5: obstacle = GetRandomFromPool.Perform(sink5Pool[i], position, false); break;
-			case ObstacleType.Sink6: obstacle = GetRandomFromPool.Perform(sink6Pool[i], position, false); break;
-			case ObstacleType.Cat: obstacle = GetRandomFromPool.Perform(catPool[i], position, false); break;
-			case ObstacleType.Hook: obstacle = GetRandomFromPool.Perform(hookPool[i], position, false); break;
-			case ObstacleType.Guillotine: obstacle = GetRandomFromPool.Perform(guillotinePool[i], position, true); break;
-			case ObstacleType.DoubleGuillotine: obstacle = GetRandomFromPool.Perform(doubleGuillotinePool[i], position, true); break;
-			case ObstacleType.TripleGuillotine: obstacle = GetRandomFromPool.Perform(tripleGuillotinePool[i], position, true); break;
-			case ObstacleType.Slicer: obstacle = GetRandomFromPool.Perform(slicerPool[i], position, false); break;
-			case ObstacleType.VerticalSaw: obstacle = GetRandomFromPool.Perform(verticalSawPool[i], position, true); break;
-			case ObstacleType.InvertedVerticalSaw: obstacle = GetRandomFromPool.Perform(invertedVerticalSawPool[i], position, true); break;
-			case ObstacleType.Dicer: obstacle = GetRandomFromPool.Perform(dicerPool[i], position, true); break;
-			case ObstacleType.DoubleVerticalSaw: obstacle = GetRandomFromPool.Perform(doubleVerticalSawPool[i], position, true); break;
-			case ObstacleType.InvertedDoubleVerticalSaw: obstacle = GetRandomFromPool.Perform(invertedDoubleVerticalSawPool[i], position, true); break;
-			case ObstacleType.Burner: obstacle = GetRandomFromPool.Perform(burnerPool[i], position, true); break;
-			case ObstacleType.DoubleBurner: obstacle = GetRandomFromPool.Perform(doubleBurnerPool[i], position, true); break;
-			case ObstacleType.TripleBurner: obstacle = GetRandomFromPool.Perform(tripleBurnerPool[i], position, true); break;
+			case ObstacleType.Sink3: obstacle = GetRandomFromPool.Perform(sink3Pool[theme_i], position, false); break;
+			case ObstacleType.Sink4: obstacle = GetRandomFromPool.Perform(sink4Pool[theme_i], position, false); break;
+			case ObstacleType.Sink5: obstacle = GetRandomFromPool.Perform(sink5Pool[theme_i], position, false); break;
+			case ObstacleType.Sink6: obstacle = GetRandomFromPool.Perform(sink6Pool[theme_i], position, false); break;
+			case ObstacleType.Cat: obstacle = GetRandomFromPool.Perform(catPool[theme_i], position, false); break;
+			case ObstacleType.Hook: obstacle = GetRandomFromPool.Perform(hookPool[theme_i], position, false); break;
+			case ObstacleType.Guillotine: obstacle = GetRandomFromPool.Perform(guillotinePool[theme_i], position, true); break;
+			case ObstacleType.DoubleGuillotine: obstacle = GetRandomFromPool.Perform(doubleGuillotinePool[theme_i], position, true); break;
+			case ObstacleType.TripleGuillotine: obstacle = GetRandomFromPool.Perform(tripleGuillotinePool[theme_i], position, true); break;
+			case ObstacleType.Slicer: obstacle = GetRandomFromPool.Perform(slicerPool[theme_i], position, false); break;
+			case ObstacleType.VerticalSaw: obstacle = GetRandomFromPool.Perform(verticalSawPool[theme_i], position, true); break;
+			case ObstacleType.InvertedVerticalSaw: obstacle = GetRandomFromPool.Perform(invertedVerticalSawPool[theme_i], position, true); break;
+			case ObstacleType.Dicer: obstacle = GetRandomFromPool.Perform(dicerPool[theme_i], position, true); break;
+			case ObstacleType.DoubleVerticalSaw: obstacle = GetRandomFromPool.Perform(doubleVerticalSawPool[theme_i], position, true); break;
+			case ObstacleType.InvertedDoubleVerticalSaw: obstacle = GetRandomFromPool.Perform(invertedDoubleVerticalSawPool[theme_i], position, true); break;
+			case ObstacleType.Burner: obstacle = GetRandomFromPool.Perform(burnerPool[theme_i], position, true); break;
+			case ObstacleType.DoubleBurner: obstacle = GetRandomFromPool.Perform(doubleBurnerPool[theme_i], position, true); break;
+			case ObstacleType.TripleBurner: obstacle = GetRandomFromPool.Perform(tripleBurnerPool[theme_i], position, true); break;
 			case ObstacleType.Hammer: {
 					// The Garden theme has no Hammer, so another obstacle of random difficulty is
 					// spawned at the same position.
@@ -1165,10 +1165,10 @@ namespace SausageRun
 						ObstacleType repl_type = getRandomObstacleType (GenerateDifficulty ());
 						return spawnObstacle (position, repl_type);
 					}
-					obstacle = GetRandomFromPool.Perform(hammerPool[i], position, true);
+					obstacle = GetRandomFromPool.Perform(hammerPool[theme_i], position, true);
 					break;
 				}
-			case ObstacleType.RotatingKnives: obstacle = GetRandomFromPool.Perform(rotatingKnivesPool[i], position, true); break;
+			case ObstacleType.RotatingKnives: obstacle = GetRandomFromPool.Perform(rotatingKnivesPool[theme_i], position, true); break;
 			}
 
 			float min = ConfigManager.config.minObstacleDistance;
