@@ -925,8 +925,8 @@ namespace SausageRun
 			// to choose a difficulty class.
 			int baseNumber = UnityEngine.Random.Range(0, 100);
 			int score = Mathf.RoundToInt(UserState.score);
-			ObstacleClassPriority p = ObstacleClassData.Instance.FindPriorityList(score);
-			return p.FindClassId(baseNumber);
+			ObstacleClassPriority priorities = ObstacleClassData.Instance.FindPriorityList(score);
+			return priorities.FindClassId(baseNumber);
 		}
 
 		ObstacleType getRandomObstacleType(int class_id) {
@@ -990,27 +990,27 @@ namespace SausageRun
 		/// pool's entries null.
 		/// </summary>
 		ObstacleParent[][] generateObstacleParents(GameObject[] prefab, bool reset_transform=true) {
-			ObstacleParent[][] array = new ObstacleParent[][] {
+			ObstacleParent[][] pools = new ObstacleParent[][] {
 				new ObstacleParent[3], new ObstacleParent[3], new ObstacleParent[3]
 			};
 
-			for (int i = 0; i < array.Length; i++) {
-				for (int j = 0; j < array[i].Length; j++) {
+			for (int i = 0; i < pools.Length; i++) {
+				for (int j = 0; j < pools[i].Length; j++) {
 					if (prefab[i] == null) continue;
 
-                    var gameObject = reset_transform ?
+                    var instance = reset_transform ?
 						Instantiate(prefab[i], Vector3.zero, Quaternion.identity) :
 						Instantiate(prefab[i]);
 					// Names carry the prefab, slot and theme so pooled copies can be told apart in
 					// the hierarchy.
-					gameObject.name = prefab[i].name + "_" + j + "_" + ((ThemeType)i).ToString();
-					gameObject.transform.parent = transform;
-					gameObject.SetActiveCustom(false);
-					array[i][j] = gameObject.GetComponent<ObstacleParent>();
+					instance.name = prefab[i].name + "_" + j + "_" + ((ThemeType)i).ToString();
+					instance.transform.parent = transform;
+					instance.SetActiveCustom(false);
+					pools[i][j] = instance.GetComponent<ObstacleParent>();
 				}
 			}
 
-			return array;
+			return pools;
 		}
 		/// <summary>
 		/// Only the current theme's pools are hidden, so despawnAll must run before themeType
