@@ -92,12 +92,12 @@ namespace SausageRun
 
 
 		public ParticleSystem createFreezeParticles(){
-			GameObject freezeParticles = Instantiate(	this.freezeParticles);
-			freezeParticles.transform.parent = transform;
-			freezeParticles.transform.localPosition = this.freezeParticles.transform.localPosition;
-			freezeParticles.transform.localRotation = this.freezeParticles.transform.localRotation;
+			GameObject particles = Instantiate(this.freezeParticles);
+			particles.transform.parent = transform;
+			particles.transform.localPosition = this.freezeParticles.transform.localPosition;
+			particles.transform.localRotation = this.freezeParticles.transform.localRotation;
 
-			return freezeParticles.GetComponent<ParticleSystem> ();
+			return particles.GetComponent<ParticleSystem> ();
 		}
 
 		public void TweenCameraOrthoSizeWithRespectToPlayerSpeed()

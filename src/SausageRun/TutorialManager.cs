@@ -92,9 +92,9 @@ namespace SausageRun {
         }
 
         public void setTutorialFade(float val) {
-            Color tmp = ui.tutorial.fade.color;
-            tmp.a = val;
-            ui.tutorial.fade.color = tmp;
+            Color color = ui.tutorial.fade.color;
+            color.a = val;
+            ui.tutorial.fade.color = color;
         }
         void setTutorialStep01(float val) {
             ui.tutorial.step01.alpha = val;
