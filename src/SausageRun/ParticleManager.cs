@@ -96,10 +96,10 @@ namespace SausageRun
             if (textParticles != null)
             {
                 Transform spawn = PoolBoss.SpawnInPool(textParticles, position, Quaternion.identity);
-                TextParticle temp = spawn != null ? spawn.GetComponent<TextParticle>() : null;
-                if (temp != null)
+                TextParticle particle = spawn != null ? spawn.GetComponent<TextParticle>() : null;
+                if (particle != null)
                 {
-                    temp.activate(text);
+                    particle.activate(text);
                 }
             }
         }
@@ -243,10 +243,10 @@ namespace SausageRun
             if (pickItem == null)
                 return;
 
-            Transform pickTemp = PoolBoss.SpawnInPool(pickItem, position, pickItem.localRotation);
-            if (pickTemp != null)
+            Transform instance = PoolBoss.SpawnInPool(pickItem, position, pickItem.localRotation);
+            if (instance != null)
             {
-                pickTemp.GetComponent<ParticleSystem>().Play();
+                instance.GetComponent<ParticleSystem>().Play();
             }
         }
         public void playPowerupGrow(Transform parent, Vector3 position)
@@ -258,12 +258,12 @@ namespace SausageRun
                     
             // SpawnWithFollow keeps the effect attached to parent as it moves. The scale is reset
             // afterward so a pooled instance always starts at unit size.
-            Transform growTemp = PoolBoss.SpawnWithFollow(powerupGrow, position, powerupGrow.localRotation, parent);
-            if (growTemp == null)
+            Transform instance = PoolBoss.SpawnWithFollow(powerupGrow, position, powerupGrow.localRotation, parent);
+            if (instance == null)
                 return;
 
-            growTemp.localScale = Vector3.one;
-            growTemp.GetComponent<ParticleSystem>().Play();
+            instance.localScale = Vector3.one;
+            instance.GetComponent<ParticleSystem>().Play();
         }
         /// <summary>
         /// Spawns 3.75 units above the sender and follows it. Only Enlarge and Shrink are valid;
@@ -289,11 +289,11 @@ namespace SausageRun
             if (powerupShrink != null)
             {
                 // Same follow-and-rescale pattern as playPowerupGrow.
-                Transform shrinkTemp = PoolBoss.SpawnWithFollow(powerupShrink, position, powerupShrink.localRotation, parent);
-                if (shrinkTemp != null)
+                Transform instance = PoolBoss.SpawnWithFollow(powerupShrink, position, powerupShrink.localRotation, parent);
+                if (instance != null)
                 {
-                    shrinkTemp.localScale = Vector3.one;
-                    shrinkTemp.GetComponent<ParticleSystem>().Play();
+                    instance.localScale = Vector3.one;
+                    instance.GetComponent<ParticleSystem>().Play();
                 }
             }
         }
