@@ -140,8 +140,8 @@ public class TimedOfferManager : MonoBehaviour
 
         if (!InternetManager.Instance.IsConnected)
             return;
-        var check = SelectFirstAvailableOffer();
-        if (check == null)
+        var offer = SelectFirstAvailableOffer();
+        if (offer == null)
         {
             return;
         }
@@ -151,7 +151,7 @@ public class TimedOfferManager : MonoBehaviour
             return;
         }
 
-        CurrentOffer = check;
+        CurrentOffer = offer;
         if (CurrentOffer != null)
         {
             Button.ResetVisuals();
