@@ -153,10 +153,10 @@ public class PiggyBankManager : MonoBehaviour
     }
     void InitializeElementsVisibility(bool powerup_active)
     {
-        TimedOfferManager timedOfferButton = TimedOfferManager.Instance;
+        TimedOfferManager timedOffer = TimedOfferManager.Instance;
         // A visible timed-offer button takes precedence. It forces the piggy button hidden and
         // shrinks the badge to zero even when the upgrade is active.
-        bool visibility_locked = timedOfferButton != null && timedOfferButton.Button.Visible;
+        bool visibility_locked = timedOffer != null && timedOffer.Button.Visible;
 
         Vector3 button_target = powerup_active || visibility_locked ? MenuButtonHideTarget : MenuButtonShowTarget;
         ChangeMenuButton(button_target);
