@@ -267,10 +267,10 @@ namespace SausageRun
             SetState(GameState.Intro);
             // Single touch only, so a second finger cannot send extra input during a run.
             Input.multiTouchEnabled = false;
-            Canvas component = base.GetComponent<Canvas>();
-            if (component.worldCamera == null)
+            Canvas canvas = base.GetComponent<Canvas>();
+            if (canvas.worldCamera == null)
             {
-                component.worldCamera = Camera.main;
+                canvas.worldCamera = Camera.main;
             }
             Application.targetFrameRate = 60;
             loadingObj.SetLoggedActive(true);
@@ -435,8 +435,8 @@ namespace SausageRun
             if (Singleton<Player>.Instance.isAlive)
             {
                 hud.scoreText.text = string.Format(StringHelper.simple, Mathf.RoundToInt(UserState.score));
-                string current = GameTextData.Instance.scoreMask.GetCurrent();
-                string label = string.Format(current, UserState.bestScore);
+                string mask = GameTextData.Instance.scoreMask.GetCurrent();
+                string label = string.Format(mask, UserState.bestScore);
                 hud.bestScoreText.GetComponent<TextDisplayPack>().Set(label);
             }
             if (!ui.coinShop.window.gameObject.activeInHierarchy)
