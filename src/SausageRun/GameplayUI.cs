@@ -255,7 +255,7 @@ namespace SausageRun
         {
             UserState.TotalSessions++;
             Language = FindSystemLanguage();
-            base.GetComponent<LanguageManager>().ActivateLanguage(Language);
+            GetComponent<LanguageManager>().ActivateLanguage(Language);
             MerchandiseData.Instance.Initialize();
             IosLogger.RegisterLogger();
             BackButtonService.Instance.Initialize();
@@ -267,7 +267,7 @@ namespace SausageRun
             SetState(GameState.Intro);
             // Single touch only, so a second finger cannot send extra input during a run.
             Input.multiTouchEnabled = false;
-            Canvas canvas = base.GetComponent<Canvas>();
+            Canvas canvas = GetComponent<Canvas>();
             if (canvas.worldCamera == null)
             {
                 canvas.worldCamera = Camera.main;
@@ -326,7 +326,7 @@ namespace SausageRun
             PsdkSingleton<PsdkEventSystem>.Instance.onRewardedAdDidClosedWithResultEvent += HandleRewardedAdClosed;
             PsdkSingleton<PsdkEventSystem>.Instance.onRewardedAdIsNotReadyEvent += HandleRewardedAdNotReady;
             InternetConnectionChecker.InternetConnectionEstablished += HandleConnectionEstablished;
-            base.StartCoroutine(_intro());
+            StartCoroutine(_intro());
         }
 
         private void ReportNotifCallback(string callback)
@@ -349,8 +349,8 @@ namespace SausageRun
         /// </summary>
         private static void StartSocial()
         {
-            global::GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
-            global::GooglePlayGames.PlayGamesPlatform.Activate();
+            GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
+            GooglePlayGames.PlayGamesPlatform.Activate();
         }
 
         private void Update()
@@ -578,7 +578,7 @@ namespace SausageRun
             if (Singleton<Player>.Instance.isAlive)
             {
                 Singleton<Player>.Instance.Reload();
-                LeanTween.delayedCall(base.gameObject, 0.1f, delegate ()
+                LeanTween.delayedCall(gameObject, 0.1f, delegate ()
                 {
                     Singleton<Player>.Instance.OnUpdate(true);
                 });
@@ -591,7 +591,7 @@ namespace SausageRun
 
         public void ResetForNewSkin()
         {
-            base.StartCoroutine(ResetForNewSkinCoro());
+            StartCoroutine(ResetForNewSkinCoro());
         }
 
         /// <summary>
@@ -771,7 +771,7 @@ namespace SausageRun
         {
             if (hud.countdown.gameObject.activeSelf)
             {
-				GameObjectExtension.SetActiveCustom(hud.countdown.gameObject,false);
+				hud.countdown.gameObject.SetActiveCustom(false);
                 Time.timeScale = 1f;
                 Timing.KillCoroutines(_countdown_handler);
             }
@@ -1701,7 +1701,7 @@ namespace SausageRun
 
         public void logOutUser()
         {
-            global::GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+            GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
             UserState.loginLeaderboards = false;
             this.ui.warningDialog.show(GameTextData.Instance.androidSocialLogOut.GetCurrent());
         }
@@ -1884,7 +1884,7 @@ namespace SausageRun
             // reloads, so the log-out check only runs on later returns from the background.
             if (!mIsFirstResume)
             {
-                base.StartCoroutine(CheckGpgsLogOut());
+                StartCoroutine(CheckGpgsLogOut());
             }
             mIsFirstResume = false;
         }
