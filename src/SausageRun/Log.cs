@@ -1,6 +1,6 @@
 using System.Text;
 using System.Diagnostics;
-using print = UnityEngine.Debug;
+using UnityDebug = UnityEngine.Debug;
 
 namespace SausageRun
 {
@@ -8,13 +8,13 @@ namespace SausageRun
 	{
 		public static void VolumeRequest(string type, bool enable, bool is_enabled, float volume)
 		{
-			if (!print.isDebugBuild) return;
+			if (!UnityDebug.isDebugBuild) return;
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("Audio Manager::Generate Volume::{0}\n", type);
 			sb.AppendFormat("\tEnable::{0}\n", enable);
 			sb.AppendFormat("\tIs Enabled::{0}\n", is_enabled);
 			sb.AppendFormat("\tVolume::{0}", volume);
-			print.Log(sb.ToString());
+			UnityDebug.Log(sb.ToString());
 		}
 		
 		/// <summary>
@@ -25,7 +25,7 @@ namespace SausageRun
 		[Conditional("DEVELOPMENT_BUILD"), Conditional("DEBUG")]
 		public static void Debug(string format, params object[] args)
 		{
-			if (print.isDebugBuild)
+			if (UnityDebug.isDebugBuild)
 			{
 				Message(format, args);
 			}
@@ -38,7 +38,7 @@ namespace SausageRun
 		public static void Message(string format, params object[] args)
 		{
 			string message = string.Format(format, args);
-			print.Log(message);
+			UnityDebug.Log(message);
 		}
 	}
 }
