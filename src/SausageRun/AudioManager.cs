@@ -255,8 +255,7 @@ namespace SausageRun
             // Water Audio
             if (Singleton<Player>.Instance.OnWater)
             {
-                var audio = WaterStepAudio[WaterStepIndex];
-                PlaySound(audio);
+                PlaySound(WaterStepAudio[WaterStepIndex]);
                 // The index alternates between 0 and 1, so WaterStepAudio needs at least two
                 // clips.
                 WaterStepIndex = (WaterStepIndex + 1) % 2;
