@@ -140,18 +140,19 @@ public class TimedOfferManager : MonoBehaviour
 
         if (!InternetManager.Instance.IsConnected)
             return;
-        var offer = SelectFirstAvailableOffer();
-        if (offer == null)
+        var check = SelectFirstAvailableOffer();
+        if (check == null)
         {
             return;
         }
 
-        if (InCoolDownPeriod())
+        var cooldown = InCoolDownPeriod();
+        if (cooldown)
         {
             return;
         }
 
-        CurrentOffer = offer;
+        CurrentOffer = check;
         if (CurrentOffer != null)
         {
             Button.ResetVisuals();
@@ -249,7 +250,8 @@ public class TimedOfferManager : MonoBehaviour
     #region COOLDOWN
     public bool InCoolDownPeriod()
     {
-        return GetCooldownPeriod() > 0;
+        var cooldown = GetCooldownPeriod();
+        return cooldown > 0;
     }
 
     private int GetCooldownPeriod()
@@ -269,7 +271,8 @@ public class TimedOfferManager : MonoBehaviour
     {
         // With no offer the key is just the suffix.
         var cur_offer = CurrentOffer == null ? String.Empty : CurrentOffer.NameRef;
-        return cur_offer + _popup_shown_key_prefix;
+        var result = cur_offer + _popup_shown_key_prefix;
+        return result;
     }
 
     private string GenerateOfferDeadlineKey(TimedIAP offer)
