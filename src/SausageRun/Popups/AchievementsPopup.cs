@@ -128,7 +128,7 @@ namespace SausageRun.Popups
 			
 			// Every row is recorded in _generated so RefreshButtons can destroy it next time; that
 			// list must exist first.
-			GameObject go = (GameObject) Instantiate(ButtonPrefab.gameObject, ButtonPrefab.transform.parent);
+			GameObject go = Instantiate(ButtonPrefab.gameObject, ButtonPrefab.transform.parent);
 			go.SetActiveCustom(true);
 			go.name = type.ToString ();
 			_generated.Add(go);

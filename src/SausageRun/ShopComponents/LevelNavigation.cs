@@ -81,7 +81,7 @@ namespace SausageRun.ShopComponents
 			// reloads.
 			for (int i = 1; i <= Singleton<GameManager>.Instance.TotalLevels; i++)
 			{
-					GameObject intantiatedButton = (GameObject) Instantiate(levelButtonPrefab.gameObject, levelButtonPrefab.transform.parent);
+					GameObject intantiatedButton = Instantiate(levelButtonPrefab.gameObject, levelButtonPrefab.transform.parent);
 					intantiatedButton.SetActiveCustom(true);
 					intantiatedButton.name = "Level_" + i + "_button";
 

@@ -70,7 +70,7 @@ namespace SausageRun.ShopComponents
 
         public void ForceEquip(SkinType skin)
         {
-            ((SkinShop)(object)skinTab).ForceEquip(skin);
+            ((SkinShop)skinTab).ForceEquip(skin);
         }
 
         public void OpenShop()

@@ -53,7 +53,7 @@ namespace SausageRun.Runtime.DebugUI
                     case GameState.Won:
                         // Only the play states hide the HUD; every other state, such as Intro,
                         // always shows it at full alpha.
-                        cg.alpha = (float)(DebugSettings.hideHUD ? 0 : 1);
+                        cg.alpha = DebugSettings.hideHUD ? 0 : 1;
                         break;
                     default:
                         cg.alpha = 1;
