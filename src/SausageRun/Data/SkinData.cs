@@ -26,8 +26,7 @@ namespace SausageRun.Data
 	    private static SkinData GetInstance()
 	    {
 		    if (_instance != null) return _instance;
-		    var path = "Data/SkinData";
-		    return _instance = Resources.Load<SkinData>(path);
+		    return _instance = Resources.Load<SkinData>("Data/SkinData");
 	    }
     }
 

@@ -85,8 +85,8 @@ namespace SausageRun.Popups
 			
 			foreach(SkinAchievement achievement in achievement_data)
 			{
-				SkinType _type = achievement.Type;
-				bool isLocked = !SkinAchievementData.CheckUnlocked(_type);
+				SkinType type = achievement.Type;
+				bool isLocked = !SkinAchievementData.CheckUnlocked(type);
 				
 				if(!isLocked)
 				{
@@ -96,7 +96,6 @@ namespace SausageRun.Popups
 				
 				GameObject go = GenerateAchievementButton(achievement);
 
-				SkinType type = achievement.Type;
 				SkinInformation info = skin_data.GetInfo(type);
 				
 				AchievementButton ab = go.GetComponent<AchievementButton>();
@@ -107,7 +106,7 @@ namespace SausageRun.Popups
 				ab.AchievementTextDisplay.text = achievement.Requirement.GetCurrent();
 				
 				int target = achievement.Target;
-				int current = SkinAchievementData.FindCurrentCount(_type);
+				int current = SkinAchievementData.FindCurrentCount(type);
 				// Progress is capped at the target, so the bar never exceeds full: 7 of 5 shows
 				// "5/5" and scale 1.
 				current = (current < target)? current : target;

@@ -60,17 +60,14 @@ namespace SausageRun.Runtime
     {
         public void Set(string text)
         {
-            var display = GetCurrent();
-
-            display.text = text;
+            GetCurrent().text = text;
         }
 
         public Text GetCurrent()
         {
             // Takes the first TextDisplay child LanguageManager left active, regardless of its
             // Language field, also while the pack itself is hidden; with none, reading Text throws.
-            var displays = GetComponentsInChildren<TextDisplay>(true).FirstOrDefault(display => display.gameObject.activeSelf);
-            return displays.Text;
+            return GetComponentsInChildren<TextDisplay>(true).FirstOrDefault(display => display.gameObject.activeSelf).Text;
         }
     }
 
@@ -97,9 +94,7 @@ namespace SausageRun.Runtime
         {
             // Includes inactive children so every language variant is recoloured, not just the
             // visible one.
-            var components = display.GetComponentsInChildren<TextDisplay>(true);
-            var displays = components.ToList();
-            foreach (var component in displays)
+            foreach (var component in display.GetComponentsInChildren<TextDisplay>(true))
             {
                 component.Text.color = value;
             }

@@ -63,8 +63,7 @@ namespace SausageRun.UI
 
         public override void openWindow(float delay)
         {
-            string rvChanceText = SkinAchievementData.GetNearlyThereMessage();
-            MessageDisplay.Set(rvChanceText);
+            MessageDisplay.Set(SkinAchievementData.GetNearlyThereMessage());
             Cancelled = false;
             RunData.ReviveShown = true;
             targetAlpha = 0.8f;
