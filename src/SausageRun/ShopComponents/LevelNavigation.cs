@@ -30,7 +30,7 @@ namespace SausageRun.ShopComponents
 			if(Visible){return;}
 
 			if(Singleton<AudioManager>.Instance != null)
-				Singleton<AudioManager>.Instance.changeLoop(3);
+				Singleton<AudioManager>.Instance.changeLoop(MusicTrackType.Shop);
 			
 			if(!isInitialzied){
 				Initialize();
