@@ -38,9 +38,9 @@ namespace SausageRun.Popups
 				
 			// Creates the locked rows itself and returns the unlocked achievements, which are
 			// added below so they follow the locked ones.
-			List<SkinAchievement> locked = GenerateLockedButtons(skin_data, achievement_data);
+			List<SkinAchievement> unlocked = GenerateLockedButtons(skin_data, achievement_data);
 					
-			foreach(SkinAchievement achievement in locked)
+			foreach(SkinAchievement achievement in unlocked)
 			{
 				GameObject go = GenerateAchievementButton(achievement);
 
