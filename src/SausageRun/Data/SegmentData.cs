@@ -47,9 +47,9 @@ namespace SausageRun.Data
         }
 
 
-        public void AccumulateWeight(int prevAccumulatedWeight)
+        public void AccumulateWeight(int runningTotal)
         {
-            accummulatedWeight = prevAccumulatedWeight;
+            accummulatedWeight = runningTotal;
         }
     }
 }
