@@ -17,11 +17,11 @@ namespace SausageRun.Runtime
             if (!this.gameObject.activeSelf)
                 return;
 
-            GetComponent<Button>().onClick.AddListener(HandleUnityAction);
+            GetComponent<Button>().onClick.AddListener(HandleClick);
             GetComponent<Button>().GetComponentInChildren<Text>(true).text = GameplayUI.Instance.Language.ToString();
         }
 
-        private void HandleUnityAction()
+        private void HandleClick()
         {
             var next = FindNextLanguage();
             GameplayUI.Instance.Language = next;
@@ -32,10 +32,10 @@ namespace SausageRun.Runtime
 
         private LanguageType FindNextLanguage()
         {
-            var enumarator = Enum.GetValues(typeof(LanguageType));
+            var values = Enum.GetValues(typeof(LanguageType));
             var available = new List<LanguageType>();
 
-            foreach (var item in enumarator)
+            foreach (var item in values)
             {
                 available.Add((LanguageType)item);
             }
