@@ -86,10 +86,10 @@ namespace SausageRun.Runtime.DebugUI
 
         void HandleClick()
         {
-            SetObstacleTest(this);
+            SetItemTest(this);
         }
 
-        public void SetObstacleTest(ItemTestButton sender)
+        public void SetItemTest(ItemTestButton sender)
         {
             // Siblings under the same parent form one exclusive group: every one is reset to white
             // before the sender is marked.
