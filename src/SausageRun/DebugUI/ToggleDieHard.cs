@@ -14,8 +14,7 @@ namespace SausageRun.DebugUI
 		{
 			Debug.Log("Forcing::Achievement::DIE HARD");
 
-			var type = AchievementType.DIE_HARD;
-			PlayerPrefs.SetFloat(StringHelper.achievementResultKeys[(int) type], 0.0f);
+			PlayerPrefs.SetFloat(StringHelper.achievementResultKeys[(int) AchievementType.DIE_HARD], 0.0f);
 			AchievementManager.ForceDieHard = true;
 		}
 	}
