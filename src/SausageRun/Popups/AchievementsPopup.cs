@@ -38,9 +38,9 @@ namespace SausageRun.Popups
 				
 			// Creates the locked rows itself and returns the unlocked achievements, which are
 			// added below so they follow the locked ones.
-			List<SkinAchievement> locked = GenerateLockedButtons(skin_data, achievement_data);
+			List<SkinAchievement> unlocked = GenerateLockedButtons(skin_data, achievement_data);
 					
-			foreach(SkinAchievement achievement in locked)
+			foreach(SkinAchievement achievement in unlocked)
 			{
 				GameObject go = GenerateAchievementButton(achievement);
 
@@ -85,8 +85,8 @@ namespace SausageRun.Popups
 			
 			foreach(SkinAchievement achievement in achievement_data)
 			{
-				SkinType _type = achievement.Type;
-				bool isLocked = !SkinAchievementData.CheckUnlocked(_type);
+				SkinType type = achievement.Type;
+				bool isLocked = !SkinAchievementData.CheckUnlocked(type);
 				
 				if(!isLocked)
 				{
@@ -96,7 +96,6 @@ namespace SausageRun.Popups
 				
 				GameObject go = GenerateAchievementButton(achievement);
 
-				SkinType type = achievement.Type;
 				SkinInformation info = skin_data.GetInfo(type);
 				
 				AchievementButton ab = go.GetComponent<AchievementButton>();
@@ -107,7 +106,7 @@ namespace SausageRun.Popups
 				ab.AchievementTextDisplay.text = achievement.Requirement.GetCurrent();
 				
 				int target = achievement.Target;
-				int current = SkinAchievementData.FindCurrentCount(_type);
+				int current = SkinAchievementData.FindCurrentCount(type);
 				// Progress is capped at the target, so the bar never exceeds full: 7 of 5 shows
 				// "5/5" and scale 1.
 				current = (current < target)? current : target;
@@ -128,7 +127,7 @@ namespace SausageRun.Popups
 			
 			// Every row is recorded in _generated so RefreshButtons can destroy it next time; that
 			// list must exist first.
-			GameObject go = (GameObject) Instantiate(ButtonPrefab.gameObject, ButtonPrefab.transform.parent);
+			GameObject go = Instantiate(ButtonPrefab.gameObject, ButtonPrefab.transform.parent);
 			go.SetActiveCustom(true);
 			go.name = type.ToString ();
 			_generated.Add(go);

@@ -30,7 +30,7 @@ namespace SausageRun.ShopComponents
 			if(Visible){return;}
 
 			if(Singleton<AudioManager>.Instance != null)
-				Singleton<AudioManager>.Instance.changeLoop(3);
+				Singleton<AudioManager>.Instance.changeLoop(MusicTrackType.Shop);
 			
 			if(!isInitialzied){
 				Initialize();
@@ -81,7 +81,7 @@ namespace SausageRun.ShopComponents
 			// reloads.
 			for (int i = 1; i <= Singleton<GameManager>.Instance.TotalLevels; i++)
 			{
-					GameObject intantiatedButton = (GameObject) Instantiate(levelButtonPrefab.gameObject, levelButtonPrefab.transform.parent);
+					GameObject intantiatedButton = Instantiate(levelButtonPrefab.gameObject, levelButtonPrefab.transform.parent);
 					intantiatedButton.SetActiveCustom(true);
 					intantiatedButton.name = "Level_" + i + "_button";
 
