@@ -24,7 +24,7 @@ public class SettingsUI : BaseWindow
     {
         if (AudioManager.Instance != null)
         {
-            AudioManager.Instance.changeLoop(3);
+            AudioManager.Instance.changeLoop(MusicTrackType.Shop);
         }
         restoreButton.gameObject.SetActiveCustom(false);
         googlePlayButton.gameObject.SetActiveCustom(true);

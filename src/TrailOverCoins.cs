@@ -55,14 +55,14 @@ public class TrailOverCoins : BaseWindow {
 
     public override void openWindow(float delay) {
 		if (AudioManager.Instance != null) {
-		    AudioManager.Instance.changeLoop(3);
+		    AudioManager.Instance.changeLoop(MusicTrackType.Shop);
 		}
 	    base.openWindow(delay);
     }
 
     /// <summary>
     /// Refreshes whichever shop is showing so the new skin appears; only when no shop is open does
-    /// the music go back to loop 1.
+    /// the music go back to the play track.
     /// </summary>
     public override void closeWindow() {
 	    base.closeWindow();
@@ -76,7 +76,7 @@ public class TrailOverCoins : BaseWindow {
         }
         else if (AudioManager.Instance != null)
 		{
-		  AudioManager.Instance.changeLoop(1);
+		  AudioManager.Instance.changeLoop(MusicTrackType.Play);
 		}
     }
 
