@@ -155,7 +155,7 @@ public class Cutter : ObstacleBase
 
 		yield return Timing.WaitForSeconds(antecipation / 3f);
 
-		LeanTween.moveLocalY(cutter.gameObject, -1.8f - 0f, hitDuration).setEaseOutBounce();
+		LeanTween.moveLocalY(cutter.gameObject, -1.8f, hitDuration).setEaseOutBounce();
 
 		if (type == ObstacleType.Guillotine)
 		{

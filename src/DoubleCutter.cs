@@ -185,7 +185,7 @@ public class DoubleCutter : ObstacleBase
 		}
 
 		yield return Timing.WaitForSeconds(antecipation / 3f);
-		LeanTween.moveLocalY(cutter1.gameObject, -1.8f - 0f, hitDuration).setEaseOutBounce();
+		LeanTween.moveLocalY(cutter1.gameObject, -1.8f, hitDuration).setEaseOutBounce();
 
 
 		// The blade harms from the start of the drop.
@@ -293,7 +293,7 @@ public class DoubleCutter : ObstacleBase
 
 		yield return Timing.WaitForSeconds(antecipation / 3f);
 
-		LeanTween.moveLocalY(cutter2.gameObject, -1.8f - 0f, hitDuration).setEaseOutBounce();
+		LeanTween.moveLocalY(cutter2.gameObject, -1.8f, hitDuration).setEaseOutBounce();
 
 		attackCollider2.gameObject.SetActiveCustom(true);
 
