@@ -272,10 +272,10 @@ public class BodyType
                 break;
         }
         string resourcePath = StringHelper.GetSkinResourceFolder(type, playerTypeString, part);
-        string[] parts = resourcePath.Split('/').ToList().ToArray();
+        string[] parts = resourcePath.Split('/');
 
         // resource bundle name
-        string resource = parts.ToList().LastOrDefault();
+        string resource = parts.LastOrDefault();
 
         // get whether or not we're loading from a bundle
         bool isFromBundle = SausageRun.Settings.GameSettings.Instance.useResourceBundles;
@@ -301,7 +301,7 @@ public class BodyType
             GameObject.Destroy(currentHat.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.hat), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.hat), Vector3.zero, Quaternion.identity);
         trans = obj.transform;
         trans.parent = model.transform;
         trans.localPosition = Vector3.zero;
@@ -314,7 +314,7 @@ public class BodyType
             GameObject.Destroy(currentHead.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.head), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.head), Vector3.zero, Quaternion.identity);
         trans = obj.transform;
         trans.parent = model.transform;
         trans.localPosition = Vector3.zero;
@@ -327,7 +327,7 @@ public class BodyType
             GameObject.Destroy(currentArms.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.arms), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.arms), Vector3.zero, Quaternion.identity);
         trans = obj.transform;
         trans.parent = model.transform;
         trans.localPosition = Vector3.zero;
@@ -339,7 +339,7 @@ public class BodyType
         {
             GameObject.Destroy(currentBelt.gameObject);
         }
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.belt), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.belt), Vector3.zero, Quaternion.identity);
         trans = obj.transform;
         trans.parent = model.transform;
         trans.localPosition = Vector3.zero;
@@ -352,7 +352,7 @@ public class BodyType
             GameObject.Destroy(currentLegs.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.legs), Vector3.zero, Quaternion.identity) as GameObject;
+        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.legs), Vector3.zero, Quaternion.identity);
         trans = obj.transform;
         trans.parent = model.transform;
         trans.localPosition = Vector3.zero;
