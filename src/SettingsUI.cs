@@ -51,20 +51,18 @@ public class SettingsUI : BaseWindow
         base.closeWindow();
         if (AudioManager.Instance != null)
         {
-            AudioManager.Instance.changeLoop(((GameplayUI.Instance.CurrentState == GameState.InGame) ? 2 : 1));
+            AudioManager.Instance.changeLoop(GameplayUI.Instance.CurrentState == GameState.InGame ? 2 : 1);
         }
     }
 
     public void LateUpdate()
     {
-        Text text = googlePlayButtonText;
-        if (!text.gameObject.activeInHierarchy)
+        if (!googlePlayButtonText.gameObject.activeInHierarchy)
         {
             return;
         }
 
-        bool flag = Social.localUser.authenticated;
-        text.text = ((!flag) ? "SIGN IN" : "SIGN OUT");
+        googlePlayButtonText.text = Social.localUser.authenticated ? "SIGN OUT" : "SIGN IN";
     }
 
     public void openTutorial()
