@@ -181,10 +181,9 @@ public class Shoe : ObstacleBase
             return;
         }
 
-        // This holds the player's x position, not a distance.
-        var playerDistance = Singleton<Player>.Instance.transform.position.x;
-        var currentDistance = transform.position.x;
-        float diff =  currentDistance - playerDistance;
+        var playerX = Singleton<Player>.Instance.transform.position.x;
+        var shoeX = transform.position.x;
+        float diff =  shoeX - playerX;
         
         // Only On screen
         if (diff > -5 && diff < 25)
