@@ -69,7 +69,7 @@ public class Player : Singleton<Player>
         get { return isAlive && !WinSequenceActive && Singleton<GameplayUI>.Instance.CurrentState == GameState.InGame; }
     }
 
-    public float _position
+    public float PositionX
     {
         get { return transform.position.x; }
     }

@@ -15,7 +15,7 @@ namespace SausageRun
 			// Fades from alpha 0 to 1 over 0.3 seconds, driven through controller.setFadeAlpha.
 			LeanTween.value(ui.fade.gameObject, controller.setFadeAlpha, 0.0f, 1.0f, 0.3f).setEaseOutQuad();
 			UserState.bestScore = UnityEngine.Mathf.RoundToInt(UserState.score);
-			UserState.bestScorePosition = Player.Instance._position;
+			UserState.bestScorePosition = Player.Instance.PositionX;
 			if (AudioManager.Instance != null)
 			{
 				AudioManager.Instance.playHighscore();	
