@@ -248,30 +248,30 @@ public class BodyType
     }
 
 
-    GameObject obj;
-    Transform trans;
+    GameObject piece;
+    Transform pieceTransform;
 
     private T load<T>(SausageType playerType, SkinType type, string part) where T : UnityEngine.Object
     {
-        string playerTypeString = string.Empty;
+        string size = string.Empty;
         // A SausageType not listed leaves the size string empty, so the path is built without a
         // size folder.
         switch (playerType)
         {
             case SausageType.HoneyBun:
             case SausageType.Smoked:
-                playerTypeString = StringHelper.medium;
+                size = StringHelper.medium;
                 break;
             case SausageType.GillFin:
             case SausageType.Weisswurst:
-                playerTypeString = StringHelper.small;
+                size = StringHelper.small;
                 break;
             case SausageType.Blutwurst:
             case SausageType.FireBoots:
-                playerTypeString = StringHelper.large;
+                size = StringHelper.large;
                 break;
         }
-        string resourcePath = StringHelper.GetSkinResourceFolder(type, playerTypeString, part);
+        string resourcePath = StringHelper.GetSkinResourceFolder(type, size, part);
         string[] parts = resourcePath.Split('/');
 
         // resource bundle name
@@ -301,12 +301,12 @@ public class BodyType
             GameObject.Destroy(currentHat.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.hat), Vector3.zero, Quaternion.identity);
-        trans = obj.transform;
-        trans.parent = model.transform;
-        trans.localPosition = Vector3.zero;
-        trans.localRotation = Quaternion.identity;
-        currentHat = trans.GetComponent<Animator>();
+        piece = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.hat), Vector3.zero, Quaternion.identity);
+        pieceTransform = piece.transform;
+        pieceTransform.parent = model.transform;
+        pieceTransform.localPosition = Vector3.zero;
+        pieceTransform.localRotation = Quaternion.identity;
+        currentHat = pieceTransform.GetComponent<Animator>();
 
         //head
         if (currentHead != null)
@@ -314,12 +314,12 @@ public class BodyType
             GameObject.Destroy(currentHead.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.head), Vector3.zero, Quaternion.identity);
-        trans = obj.transform;
-        trans.parent = model.transform;
-        trans.localPosition = Vector3.zero;
-        trans.localRotation = Quaternion.identity;
-        currentHead = trans.GetComponent<Animator>();
+        piece = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.head), Vector3.zero, Quaternion.identity);
+        pieceTransform = piece.transform;
+        pieceTransform.parent = model.transform;
+        pieceTransform.localPosition = Vector3.zero;
+        pieceTransform.localRotation = Quaternion.identity;
+        currentHead = pieceTransform.GetComponent<Animator>();
 
         //arms
         if (currentArms != null)
@@ -327,24 +327,24 @@ public class BodyType
             GameObject.Destroy(currentArms.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.arms), Vector3.zero, Quaternion.identity);
-        trans = obj.transform;
-        trans.parent = model.transform;
-        trans.localPosition = Vector3.zero;
-        trans.localRotation = Quaternion.identity;
-        currentArms = trans.GetComponent<Animator>();
+        piece = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.arms), Vector3.zero, Quaternion.identity);
+        pieceTransform = piece.transform;
+        pieceTransform.parent = model.transform;
+        pieceTransform.localPosition = Vector3.zero;
+        pieceTransform.localRotation = Quaternion.identity;
+        currentArms = pieceTransform.GetComponent<Animator>();
 
         //belt
         if (currentBelt != null)
         {
             GameObject.Destroy(currentBelt.gameObject);
         }
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.belt), Vector3.zero, Quaternion.identity);
-        trans = obj.transform;
-        trans.parent = model.transform;
-        trans.localPosition = Vector3.zero;
-        trans.localRotation = Quaternion.identity;
-        currentBelt = trans.GetComponent<Animator>();
+        piece = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.belt), Vector3.zero, Quaternion.identity);
+        pieceTransform = piece.transform;
+        pieceTransform.parent = model.transform;
+        pieceTransform.localPosition = Vector3.zero;
+        pieceTransform.localRotation = Quaternion.identity;
+        currentBelt = pieceTransform.GetComponent<Animator>();
 
         //legs
         if (currentLegs != null)
@@ -352,12 +352,12 @@ public class BodyType
             GameObject.Destroy(currentLegs.gameObject);
         }
 
-        obj = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.legs), Vector3.zero, Quaternion.identity);
-        trans = obj.transform;
-        trans.parent = model.transform;
-        trans.localPosition = Vector3.zero;
-        trans.localRotation = Quaternion.identity;
-        currentLegs = trans.GetComponent<Animator>();
+        piece = GameObject.Instantiate(load<GameObject>(this.type, type, StringHelper.legs), Vector3.zero, Quaternion.identity);
+        pieceTransform = piece.transform;
+        pieceTransform.parent = model.transform;
+        pieceTransform.localPosition = Vector3.zero;
+        pieceTransform.localRotation = Quaternion.identity;
+        currentLegs = pieceTransform.GetComponent<Animator>();
 
         //link up pivots
         hatPivot.set(currentHat.gameObject);
@@ -434,9 +434,9 @@ public class BodyType
     /// </summary>
     public void removeStuffFromAllButChild(GameObject part, GameObject child)
     {
-        foreach(Transform chil in part.transform) 
+        foreach(Transform childTransform in part.transform) 
         {
-            if (part != child) removeStuffFromAllButChild(chil.gameObject,child);
+            if (part != child) removeStuffFromAllButChild(childTransform.gameObject,child);
         }
         if (part != child)
         {
