@@ -24,7 +24,7 @@ public class SettingsUI : BaseWindow
     {
         if (AudioManager.Instance != null)
         {
-            AudioManager.Instance.changeLoop(3);
+            AudioManager.Instance.changeLoop(MusicTrackType.Shop);
         }
         restoreButton.gameObject.SetActiveCustom(false);
         googlePlayButton.gameObject.SetActiveCustom(true);
@@ -51,20 +51,18 @@ public class SettingsUI : BaseWindow
         base.closeWindow();
         if (AudioManager.Instance != null)
         {
-            AudioManager.Instance.changeLoop(((GameplayUI.Instance.CurrentState == GameState.InGame) ? 2 : 1));
+            AudioManager.Instance.changeLoop(GameplayUI.Instance.CurrentState == GameState.InGame ? 2 : 1);
         }
     }
 
     public void LateUpdate()
     {
-        Text text = googlePlayButtonText;
-        if (!text.gameObject.activeInHierarchy)
+        if (!googlePlayButtonText.gameObject.activeInHierarchy)
         {
             return;
         }
 
-        bool flag = Social.localUser.authenticated;
-        text.text = ((!flag) ? "SIGN IN" : "SIGN OUT");
+        googlePlayButtonText.text = Social.localUser.authenticated ? "SIGN OUT" : "SIGN IN";
     }
 
     public void openTutorial()
