@@ -45,7 +45,7 @@ namespace HyperCasual
                 return;
             }
 
-            testData = data as ABTestData;
+            testData = data;
             
             // A fresh install has no state, so it starts as Pending and goes through the request
             // path below.
