@@ -95,8 +95,7 @@ namespace HyperCasual
                 // int.Parse and the DateTime constructor can both throw; the catch below turns
                 // that into the fallback.
                 int[] intList = split.Select(int.Parse).ToArray();
-                var datetime = new DateTime(intList[0], intList[1], intList[2], intList[3], intList[4], intList[5], 0);
-                return datetime;
+                return new DateTime(intList[0], intList[1], intList[2], intList[3], intList[4], intList[5], 0);
             }
             catch (Exception ex)
             {

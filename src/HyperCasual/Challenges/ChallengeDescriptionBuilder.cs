@@ -181,8 +181,7 @@ namespace HyperCasual.Challenges
                 challengeTextPart = (challenge.index + 1).ToString() + "/" + challengeCount;
             }
 
-            var prefix = LocaleManager.Instance.Translate(textKey).Replace("{0}", challengeTextPart);
-            return prefix;
+            return LocaleManager.Instance.Translate(textKey).Replace("{0}", challengeTextPart);
         }
     }
 }

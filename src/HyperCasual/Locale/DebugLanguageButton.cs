@@ -54,9 +54,7 @@ namespace HyperCasual.Locale
             // English.
             var nextIndex = (currentIndex + 1) % enumList.Count;
 
-            var nextEnum = enumList[nextIndex];
-
-            return nextEnum;
+            return enumList[nextIndex];
         }
     }
 }

@@ -42,8 +42,7 @@ namespace Assets.Project.Scripts.Data
 				return string.Format(message, count, plural);
 			}
 			
-			var bestScoreMessage = GetBestScoreMessage();
-			return bestScoreMessage ?? Instance.StandardReviveMessage.GetCurrent();
+			return GetBestScoreMessage() ?? Instance.StandardReviveMessage.GetCurrent();
 		}
 
 		private static string GetBestScoreMessage()
@@ -75,8 +74,7 @@ namespace Assets.Project.Scripts.Data
 				case NearlyThereCountType.ShowTarget:
 					return achievement.Target;
 				case NearlyThereCountType.ShowCurrentDistance:
-					var curr = FindCurrentCount(achievement.Type);
-					return achievement.Target - curr;
+					return achievement.Target - FindCurrentCount(achievement.Type);
 			}
 			// Reached only for a NearlyThereCount value the switch doesn't handle.
 			throw new NotImplementedException("unknown nearly there achievement count requested");
@@ -223,8 +221,7 @@ namespace Assets.Project.Scripts.Data
 		private static SkinAchievementData GetInstance()
 		{
 			if (_instance != null) return _instance;
-			var path = "Data/SkinAchievements";
-			return _instance = Resources.Load<SkinAchievementData>(path);
+			return _instance = Resources.Load<SkinAchievementData>("Data/SkinAchievements");
 		}
     }
 }
