@@ -146,7 +146,6 @@ namespace HyperCasual.Challenges
                 return false;
             }
 
-            string type = activeChallenge.type.ToString() + " x" + activeChallenge.goal + " " + activeChallenge.target;
             int index = activeChallenge.index + 1;
             // Past the last challenge nothing changes and false is returned, so the final
             // challenge stays active and IsAllCompleted can report it.

@@ -182,7 +182,6 @@ namespace Assets.Project.Scripts.Data
 
         private static bool CheckUnlockedNow(SkinAchievement achievement)
         {
-	        var skin = achievement.Type;
 	        var target = achievement.Target;
 	        var current = FindCurrentCount(achievement.Type);
 	        return current >= target;
