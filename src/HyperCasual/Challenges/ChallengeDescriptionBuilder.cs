@@ -23,21 +23,21 @@ namespace HyperCasual.Challenges
                 taskText = taskText.Replace("[target]", "\"[target]\"");
             }
 
-            string isText = string.Empty;
+            string goalText = string.Empty;
             string numTimesText = string.Empty;
 
             // Only a one-step challenge with no run limit reads as an exact count; others read as
             // "at least", e.g. goal 5 becomes "5+".
             if (data.steps == 1 && data.inRuns == 0)
             {
-                isText = "[goal] " + numTimesText;
+                goalText = "[goal] " + numTimesText;
             }
             else
             {
-                isText = "[goal]+";
+                goalText = "[goal]+";
             }
 
-            taskText = taskText.Replace("[goal]", isText);
+            taskText = taskText.Replace("[goal]", goalText);
             taskText = taskText.Replace("[target]", localeManager.TranslateChallengeParameter(data.target));
             taskText = taskText.Replace("[goal]", data.goal.ToString());
             taskText = taskText.Replace("[steps]", data.steps.ToString());
