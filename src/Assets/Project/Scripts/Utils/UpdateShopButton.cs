@@ -12,13 +12,13 @@ namespace Assets.Project.Scripts.Utils
             var mainMenu = controller.mainMenu;
 
             // Achievement shop marker
-            var baseActivated = ShopAchievementMarker.Activate(mainMenu);
+            var isAchievementItem = ShopAchievementMarker.Activate(mainMenu);
 
             // Standard shop highlight behaviour
             bool needHighlight = CheckShopHighlight.Perform();
 
             // The marker call runs before this check whatever its result, so it is never skipped.
-            if (needHighlight || baseActivated) // Activate highlight or marker animation
+            if (needHighlight || isAchievementItem) // Activate highlight or marker animation
             {
                 // Both triggers are cleared first, so a trigger set earlier and not yet consumed
                 // cannot fire after the one set below.
