@@ -49,7 +49,7 @@ namespace HyperCasual
             get
             {
                 int saved_value = PlayerPrefs.GetInt(test_key + "_remove_users", 0);
-                return saved_value == 1 ? true : false;
+                return saved_value == 1;
             }
             set
             {

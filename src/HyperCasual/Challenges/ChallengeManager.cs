@@ -515,7 +515,7 @@ namespace HyperCasual.Challenges
                 if (data.rewardName == skinName)
                 {
                     result = result.Replace("{0}", index.ToString());
-                    break;;
+                    break;
                 }
             }
             return result;
