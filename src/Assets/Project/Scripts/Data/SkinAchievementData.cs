@@ -52,8 +52,6 @@ namespace Assets.Project.Scripts.Data
 			// Also reached when bestScore is 0, which keeps the division below from running on a
 			// zero best score.
 			if (current >= bestScore) return Instance.BrokeHighScoreMessage.GetCurrent();
-			// If the scores are integers this is integer division, so percentage is 0 until
-			// current equals bestScore.
 			var percentage = current / bestScore;
 			// Example: score 90 of best 100 gives 0.1 to go, shown if NearlyAtHighScoreDistance is
 			// at least 0.1.
