@@ -146,7 +146,6 @@ namespace HyperCasual.Challenges
                 return false;
             }
 
-            string type = activeChallenge.type.ToString() + " x" + activeChallenge.goal + " " + activeChallenge.target;
             int index = activeChallenge.index + 1;
             // Past the last challenge nothing changes and false is returned, so the final
             // challenge stays active and IsAllCompleted can report it.
@@ -516,7 +515,7 @@ namespace HyperCasual.Challenges
                 if (data.rewardName == skinName)
                 {
                     result = result.Replace("{0}", index.ToString());
-                    break;;
+                    break;
                 }
             }
             return result;

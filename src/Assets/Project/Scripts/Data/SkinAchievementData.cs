@@ -42,8 +42,7 @@ namespace Assets.Project.Scripts.Data
 				return string.Format(message, count, plural);
 			}
 			
-			var bestScoreMessage = GetBestScoreMessage();
-			return bestScoreMessage ?? Instance.StandardReviveMessage.GetCurrent();
+			return GetBestScoreMessage() ?? Instance.StandardReviveMessage.GetCurrent();
 		}
 
 		private static string GetBestScoreMessage()
@@ -53,8 +52,6 @@ namespace Assets.Project.Scripts.Data
 			// Also reached when bestScore is 0, which keeps the division below from running on a
 			// zero best score.
 			if (current >= bestScore) return Instance.BrokeHighScoreMessage.GetCurrent();
-			// If the scores are integers this is integer division, so percentage is 0 until
-			// current equals bestScore.
 			var percentage = current / bestScore;
 			// Example: score 90 of best 100 gives 0.1 to go, shown if NearlyAtHighScoreDistance is
 			// at least 0.1.
@@ -75,8 +72,7 @@ namespace Assets.Project.Scripts.Data
 				case NearlyThereCountType.ShowTarget:
 					return achievement.Target;
 				case NearlyThereCountType.ShowCurrentDistance:
-					var curr = FindCurrentCount(achievement.Type);
-					return achievement.Target - curr;
+					return achievement.Target - FindCurrentCount(achievement.Type);
 			}
 			// Reached only for a NearlyThereCount value the switch doesn't handle.
 			throw new NotImplementedException("unknown nearly there achievement count requested");
@@ -184,7 +180,6 @@ namespace Assets.Project.Scripts.Data
 
         private static bool CheckUnlockedNow(SkinAchievement achievement)
         {
-	        var skin = achievement.Type;
 	        var target = achievement.Target;
 	        var current = FindCurrentCount(achievement.Type);
 	        return current >= target;
@@ -223,8 +218,7 @@ namespace Assets.Project.Scripts.Data
 		private static SkinAchievementData GetInstance()
 		{
 			if (_instance != null) return _instance;
-			var path = "Data/SkinAchievements";
-			return _instance = Resources.Load<SkinAchievementData>(path);
+			return _instance = Resources.Load<SkinAchievementData>("Data/SkinAchievements");
 		}
     }
 }
