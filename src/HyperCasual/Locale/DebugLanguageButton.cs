@@ -17,12 +17,12 @@ namespace HyperCasual.Locale
             {
                 return;
             }
-            GetComponent<Button>().onClick.AddListener(HandleUnityAction);
+            GetComponent<Button>().onClick.AddListener(HandleClick);
             // The label shows the enum name, for example "English".
             GetComponent<Button>().GetComponentInChildren<Text>(true).text = LocaleManager.lanaguage.ToString();
         }
 
-        private void HandleUnityAction()
+        private void HandleClick()
         {
             var nextLanguage = FindNextLanguage();
 
